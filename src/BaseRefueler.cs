@@ -1,0 +1,97 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace ChopperStormV1_5
+{
+    /// <summary>
+    /// Popup that trades credits for mobile-base fuel, 10 fuel at a time, for as long as A is held.
+    /// </summary>
+    public class BaseRefueler : MenuObject
+    {
+        private bool Ready;
+        /// <summary>
+        /// Price is per unit of fuel, so each purchase costs 10 * Price: 100 credits for 10 fuel.
+        /// </summary>
+        private int Price = 10;
+        public BaseRefueler()
+            : base(new Vector2(640, 360), MenuType.Popup)
+        {
+            Name = "Refuel Base";
+            Description = "";
+        }
+        public override void Initialize(int playerIndex)
+        {
+            base.Initialize(playerIndex);
+            // Input is ignored until A has been seen released. Otherwise the press that opened the
+            // popup would buy fuel at once.
+            Ready = false;
+        }
+        public override void Select1()
+        {
+        }
+        public override void Select2()
+        {
+            base.Select2();
+            Deactivate();
+        }
+        public override void Update()
+        {
+            // A is checked as held, not just pressed, so keeping it down buys 10 fuel every frame.
+            if (InputManager.currentGamePadState[playerIndex].Buttons.A == ButtonState.Released)
+                Ready = true;
+            if (Ready)
+            {
+                if (InputManager.CheckJustPressed(playerIndex, Buttons.B) || InputManager.CheckJustPressed(playerIndex, Buttons.Back))
+                    Select2();
+                else if (InputManager.currentGamePadState[playerIndex].Buttons.A == ButtonState.Pressed)
+                {
+                    if (PlayerHelicopterManager.Credits < 10 * Price)
+                    {
+                        Deactivate();
+                        // Clears input so the held A does not instantly dismiss the notification
+                        // that opens next.
+                        InputManager.NeutralizeControlState();
+                        MenuObjectManager.notificationPopupMenu.Initialize(playerIndex);
+                        MenuObjectManager.notificationPopupMenu.Description = "Insufficient funds.";
+                        MenuObjectManager.notificationPopupMenu.ShowAButton = true;
+                        MenuObjectManager.notificationPopupMenu.ShowBButton = false;
+                    }
+                    else
+                    {
+                        // The fuel check only looks for a full tank. A partly full tank still
+                        // costs the whole 10 * Price, even when less than 10 fuel fits.
+                        if (PlayerCarrier.Fuel >= PlayerCarrier.maxFuel)
+                        {
+                            Deactivate();
+                            InputManager.NeutralizeControlState();
+                            MenuObjectManager.notificationPopupMenu.Initialize(playerIndex);
+                            MenuObjectManager.notificationPopupMenu.Description = "Base fuel tanks are full.";
+                            MenuObjectManager.notificationPopupMenu.ShowAButton = true;
+                            MenuObjectManager.notificationPopupMenu.ShowBButton = false;
+                        }
+                        else
+                        {
+                            PlayerHelicopterManager.Credits -= 10 * Price;
+                            PlayerCarrier.ChangeFuel(10);
+                        }
+                    }
+                }
+            }
+        }
+        public override void Draw(SpriteBatch spriteBatch)
+        {
+            base.Draw(spriteBatch);
+            // This local shadows the Description property. It is only draw text, so the popup's
+            // stored description stays empty.
+            string Description = Price.ToString("N", Game1.numberFormatInfo) + " Credit/Fuel";
+            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, -120), Color.White);
+
+            Description = "Credits: " + PlayerHelicopterManager.Credits.ToString("N", Game1.numberFormatInfo);
+            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, -30), Color.White);
+
+            Description = "Base Fuel: " + ((int)PlayerCarrier.Fuel).ToString() + "/" + (PlayerCarrier.maxFuel).ToString();
+            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, 0), Color.White);
+        }
+    }
+}
