@@ -297,16 +297,20 @@ namespace ChopperStormV1_5
         /// </summary>
         public void CreateExplosionEffect(Vector2 position, float scale, int lifeTime)
         {
+            CreateExplosionEffect(position, scale, lifeTime, LayerDepth);
+        }
+        public static void CreateExplosionEffect(Vector2 position, float scale, int lifeTime, float layerDepth)
+        {
             Vector2 totalScale = new Vector2(scale);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 0, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.3f), totalScale / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 255, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, 0.75f * new Vector2(0.3f), 0.75f * totalScale / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime - 1, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, 0.5f * new Vector2(0.3f), 0.5f * totalScale / (lifeTime - 1));
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, lifeTime, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.5f, position, LayerDepth - 0.101f, Vector2.Zero, Vector2.Zero, 0, 0.5f * totalScale, Vector2.Zero);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime / 2, new Color(64, 64, 64, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.01f),
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 0, 0, 0), Game1.ColorClear, 0.66f, position, layerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.3f), totalScale / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 255, 0, 0), Game1.ColorClear, 0.66f, position, layerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, 0.75f * new Vector2(0.3f), 0.75f * totalScale / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime - 1, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.66f, position, layerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, 0.5f * new Vector2(0.3f), 0.5f * totalScale / (lifeTime - 1));
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, lifeTime, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.5f, position, layerDepth - 0.101f, Vector2.Zero, Vector2.Zero, 0, 0.5f * totalScale, Vector2.Zero);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime / 2, new Color(64, 64, 64, 0), Game1.ColorClear, position, layerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.01f),
                 4 * totalScale / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime, new Color(127, 127, 127, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.3f),
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime, new Color(127, 127, 127, 0), Game1.ColorClear, position, layerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.3f),
                 Game1.RandomBetween(1.5f, 1.85f) * new Vector2(totalScale.X * Game1.RandomBetween(0.01f, 1f), totalScale.Y) / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f * lifeTime), Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f, position, LayerDepth + 0.02f, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.5f),
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f * lifeTime), Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f, position, layerDepth + 0.02f, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.5f),
                 0.5f * totalScale / lifeTime);
             int numberOfSparks = (int)(scale * 10);
             for (int i = 0; i < numberOfSparks; i++)
@@ -316,7 +320,7 @@ namespace ChopperStormV1_5
                 ParticleManager.ParticleShape shrapnelShape = ParticleManager.particleShapes.Shrapnel1;
                 if (Game1.random.Next(2) == 0)
                     shrapnelShape = ParticleManager.particleShapes.Shrapnel2;
-                ParticleManager.InitializeParticle(shrapnelShape, Game1.random.Next(lifeTime / 2, 20 + lifeTime / 2), Color.Black, sparkColor, Game1.ColorClear, 0.75f, position, LayerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(1, 9), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0.05f, Game1.RandomBetween(0, 2 * MathHelper.Pi), MathHelper.ToRadians(Game1.RandomBetween(-7, 7)), 0, 0, new Vector2(Game1.RandomBetween(0.25f, 0.65f), Game1.RandomBetween(0.25f, 0.65f)), Vector2.Zero);
+                ParticleManager.InitializeParticle(shrapnelShape, Game1.random.Next(lifeTime / 2, 20 + lifeTime / 2), Color.Black, sparkColor, Game1.ColorClear, 0.75f, position, layerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(1, 9), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0.05f, Game1.RandomBetween(0, 2 * MathHelper.Pi), MathHelper.ToRadians(Game1.RandomBetween(-7, 7)), 0, 0, new Vector2(Game1.RandomBetween(0.25f, 0.65f), Game1.RandomBetween(0.25f, 0.65f)), Vector2.Zero);
             }
             int numberOfFlames = Game1.random.Next(20, 40);
             // At scale 0.4 or more, flames can live the full lifeTime. Smaller blasts cap them at
@@ -326,7 +330,7 @@ namespace ChopperStormV1_5
                 for (int i = 0; i < numberOfFlames; i++)
                 {
                     Color flameColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
-                    ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, Game1.random.Next((int)(lifeTime / 2.5f), lifeTime), Game1.ColorWhiteClear, flameColor, Game1.ColorClear, 0.5f, position, LayerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4, 8), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0, new Vector2(Game1.RandomBetween(0.75f, 1), 0.75f) +
+                    ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, Game1.random.Next((int)(lifeTime / 2.5f), lifeTime), Game1.ColorWhiteClear, flameColor, Game1.ColorClear, 0.5f, position, layerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4, 8), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0, new Vector2(Game1.RandomBetween(0.75f, 1), 0.75f) +
                         Game1.RandomBetween(0.3f, 0.45f) * scale * new Vector2(Game1.RandomBetween(1, 1.5f), 0.33f), Vector2.Zero);
                 }
             }
@@ -335,7 +339,7 @@ namespace ChopperStormV1_5
                 for (int i = 0; i < numberOfFlames; i++)
                 {
                     Color flameColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
-                    ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, Game1.random.Next((int)(lifeTime / 2.5f), (int)(lifeTime / 2f)), Game1.ColorWhiteClear, flameColor, Game1.ColorClear, 0.5f, position, LayerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4, 8), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0, new Vector2(Game1.RandomBetween(0.75f, 1), 0.75f) +
+                    ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, Game1.random.Next((int)(lifeTime / 2.5f), (int)(lifeTime / 2f)), Game1.ColorWhiteClear, flameColor, Game1.ColorClear, 0.5f, position, layerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4, 8), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0, new Vector2(Game1.RandomBetween(0.75f, 1), 0.75f) +
                         Game1.RandomBetween(0.3f, 0.45f) * scale * new Vector2(Game1.RandomBetween(1, 1.5f), 0.33f), Vector2.Zero);
                 }
             }

@@ -175,7 +175,7 @@ namespace ChopperStormV1_5
                 // The grid is centred on (640, 360). Helicopters sit at x = 530, 640 and 750. The
                 // top row sits at y = 360 - 55 - 7 = 298, and the bottom row at 408.
                 Vector2 position = new Vector2(640 - GridSpacing + GridSpacing * i, 360 - 0.5f * GridSpacing - 7);
-                PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, position);
+                PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, position, 3 * MathHelper.PiOver2);
 
                 // Each extra player hovering the same cell gets a border inset 2 px further, so
                 // all of them stay visible. With four players the insets are 0, 2, 4 and 6, and
@@ -215,7 +215,7 @@ namespace ChopperStormV1_5
             {
                 PlayerHelicopter.HelicopterType heli = (PlayerHelicopter.HelicopterType)(i + 3);
                 Vector2 position = new Vector2(640 - GridSpacing + GridSpacing * i, 360 + 0.5f * GridSpacing - 7);
-                PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, position);
+                PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, position, 3 * MathHelper.PiOver2);
 
                 int borderCulling = 0;
                 for (int p = 0; p < 4; p++)
@@ -272,7 +272,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(0), new Vector2(pos.X + 42, pos.Y + 2), Color.Black);
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(0), new Vector2(pos.X + 40, pos.Y), Color.White);
 
-            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, 60));
+            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, 60), 3 * MathHelper.PiOver2);
             string text = PlayerHelicopter.GetName(heli).ToString();
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, 40), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
@@ -316,7 +316,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(pos.X - stringDimensions.X - 40, pos.Y + 2), Color.Black);
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(pos.X - stringDimensions.X - 42, pos.Y), Color.White);
 
-            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, 60));
+            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, 60), 3 * MathHelper.PiOver2);
             string text = PlayerHelicopter.GetName(heli).ToString();
             stringDimensions = FontManager.HUDFont.MeasureString(text);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(-stringDimensions.X, 40), Color.White);
@@ -362,7 +362,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(pos.X + 42, pos.Y - stringDimensions.Y + 2), Color.Black);
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(pos.X + 40, pos.Y - stringDimensions.Y), Color.White);
 
-            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, -90));
+            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, -90), 3 * MathHelper.PiOver2);
             string text = PlayerHelicopter.GetName(heli).ToString();
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, -130), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
@@ -404,7 +404,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(pos.X - stringDimensions.X - 40, pos.Y - stringDimensions.Y + 2), Color.Black);
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(pos.X - stringDimensions.X - 42, pos.Y - stringDimensions.Y), Color.White);
 
-            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, -90));
+            PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, -90), 3 * MathHelper.PiOver2);
             string text = PlayerHelicopter.GetName(heli).ToString();
             stringDimensions = FontManager.HUDFont.MeasureString(text);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(-stringDimensions.X, -130), Color.White);

@@ -52,6 +52,8 @@ namespace ChopperStormV1_5
         public static RenderTarget2D RenderTargetA;
         public static RenderTarget2D RenderTargetB;
         public static Matrix MainDisplayMatrix = Matrix.CreateTranslation(0, 0, 0);
+        public static int MainDisplayWidth = 1280;
+        public static int MainDisplayHeight = 720;
         /// <summary>
         /// Chooses which render target the world is drawn into and displayed from this frame.
         /// </summary>

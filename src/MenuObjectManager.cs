@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace ChopperStormV1_5
@@ -429,7 +428,7 @@ namespace ChopperStormV1_5
                                 float pickPos = 0;
                                 for (int i = 0; i < menuObjects.Length; i++)
                                 {
-                                    if (menuObjects[i].Active && menuObjects[i].playerIndex == p && (menuObjects[i].menuType == MenuObject.MenuType.Button || menuObjects[i].menuType == MenuObject.MenuType.Toggle)
+                                    if (menuObjects[i].Active && menuObjects[i].playerIndex == p && (menuObjects[i].menuType == MenuObject.MenuType.Normal || menuObjects[i].menuType == MenuObject.MenuType.Toggle)
                                         && menuObjects[i].Position.Y < HighlightedMenu[p].Position.Y && pickPos < menuObjects[i].Position.Y)
                                     {
                                         pickNext = menuObjects[i];
@@ -459,7 +458,7 @@ namespace ChopperStormV1_5
                                 float pickPos = 1080;
                                 for (int i = 0; i < menuObjects.Length; i++)
                                 {
-                                    if (menuObjects[i].Active && menuObjects[i].playerIndex == p && (menuObjects[i].menuType == MenuObject.MenuType.Button || menuObjects[i].menuType == MenuObject.MenuType.Toggle)
+                                    if (menuObjects[i].Active && menuObjects[i].playerIndex == p && (menuObjects[i].menuType == MenuObject.MenuType.Normal || menuObjects[i].menuType == MenuObject.MenuType.Toggle)
                                         && menuObjects[i].Position.Y > HighlightedMenu[p].Position.Y && pickPos > menuObjects[i].Position.Y)
                                     {
                                         pickNext = menuObjects[i];

@@ -51,7 +51,7 @@ namespace ChopperStormV1_5
             // Rumbles all four controller slots, whoever fired the bomb.
             for (int i = 0; i < 4; i++)
             {
-                VibrationManager.Vibrate(Index: i, SpeedMotorBack: 1, SpeedMotorFront: 1, DecayRateFront: -0.005f, DecayRateBack: -0.005f);
+                VibrationManager.Vibrate(i, 0, 1, 1, -0.005f, -0.005f);
             }
         }
 

@@ -60,13 +60,13 @@ namespace ChopperStormV1_5
 
             if (Viewing || Piloting)
             {
-                if(InputManager.CheckJustPressed(PlayerIndex.One, Buttons.Back) || InputManager.CheckJustPressed(PlayerIndex.One, Buttons.B))
+                if(InputManager.CheckJustPressed(0, Buttons.Back) || InputManager.CheckJustPressed(0, Buttons.B))
                 {
                     // Stops the carrier dead on leaving the mode. Drag alone would let it coast.
                     Velocity = Vector2.Zero;
                     SoundManager.PlayDeselect();
                     MusicManager.Play(MusicManager.FunkBeat, true);
-                    MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.Bridge);
+                    MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.Bridge, 0);
                     // Reads Viewing before the flags are cleared below, so the correct menu item
                     // gets highlighted.
                     if (Viewing)
@@ -166,8 +166,8 @@ namespace ChopperStormV1_5
                 MapObjectManager.deadCarrier.GotoGameOver = false;
                 if (Piloting || Viewing)
                 {
-                    MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.LaunchPadSquadSelect);
-                    MenuObjectManager.notificationPopupMenu.Initialize();
+                    MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.LaunchPadSquadSelect, 0);
+                    MenuObjectManager.notificationPopupMenu.Initialize(0);
                     MenuObjectManager.notificationPopupMenu.Description = "The Fortress is Falling!\nScramble Take Off!";
                     Piloting = false;
                     Viewing = false;

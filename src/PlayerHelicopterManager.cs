@@ -18,6 +18,7 @@ namespace ChopperStormV1_5
         /// </summary>
         public static List<PlayerHelicopter> playerHelicopters = new List<PlayerHelicopter>(4);
         public static bool[] SquadIncludes = new bool[4];
+        public const int MaxSquadSize = 4;
         public static float SaleDivisor = 2;
 
         private static int credits;
