@@ -10,6 +10,7 @@ namespace ChopperStormV1_5
         {
             using (Game1 game = new Game1())
             {
+                game.Components.Add(new VirtualGamePad(game));
                 game.Run();
             }
         }
