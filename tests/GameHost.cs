@@ -50,7 +50,14 @@ namespace ChopperStorm.Tests
             }
         }
 
-        static GameHost()
+        static readonly object startLock = new object();
+        static bool launched;
+
+        /// <summary>
+        /// Started on first use, not in a static constructor: the game thread reads this class's
+        /// fields, which would wait for the constructor to finish.
+        /// </summary>
+        static void Start()
         {
             Directory.CreateDirectory(SaveFolder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
@@ -86,6 +93,16 @@ namespace ChopperStorm.Tests
         /// </summary>
         static bool Step(Func<bool> job, int frames)
         {
+            lock (startLock)
+            {
+                if (!launched)
+                {
+                    launched = true;
+                    Start();
+                }
+            }
+            if (crash != null)
+                throw new Exception("The game crashed", crash);
             int left = frames;
             bool met = false;
             driver.Done.Reset();

@@ -18,7 +18,7 @@ namespace ChopperStorm.Tests
             GameHost.Press(Buttons.Start);
             Assert.True(GameHost.Until(() => MenuObjectManager.menuState == MenuObjectManager.MenuState.Main));
 
-            string[] items = GameHost.Get(() => MenuObjectManager.menuObjects.Where(m => m.Active).Select(m => m.Name).ToArray());
+            string[] items = GameHost.Get(() => MenuObjectManager.menuObjects.Where(m => m.Active).OrderBy(m => m.Position.Y).Select(m => m.Name).ToArray());
             Assert.Equal(new[] { "Campaign", "Arcade", "Boss Rush", "Versus", "Medals", "Help", "Options", "Exit" }, items.Take(8));
             Assert.Equal(Environment.UserName, GameHost.Get(() => InputManager.GetPlayerName(0)));
 
