@@ -875,8 +875,9 @@ namespace ChopperStormV1_5
                             playerLaser.InnerWidthInitial = 8;
                         }
 
-                        // Widths and colour must be assigned before this call, because they are
-                        // the laser's initial values.
+                        // Widths, colour and power must be assigned before this call: Shoot
+                        // deals the laser's damage at once.
+                        playerLaser.Power = Power;
                         playerLaser.Shoot(GameObjectManager.players[playerIndex], angle);
 
                         MapStage.KineticsConditionsMet = MapStage.PyrotechnicsConditionsMet = false;
