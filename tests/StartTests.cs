@@ -11,6 +11,8 @@ namespace ChopperStorm.Tests
         [Fact]
         public void TitleToMainMenuThroughThePad()
         {
+            // Back to the screen the game starts on, whatever ran before.
+            GameHost.Do(() => { Game1.QuitGame(0, true, false); MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.Logo, 0); });
             Assert.True(GameHost.Until(() => MenuObjectManager.menuState == MenuObjectManager.MenuState.Logo || MenuObjectManager.menuState == MenuObjectManager.MenuState.AutosaveWarning));
             Assert.True(GameHost.Until(() => MenuObjectManager.menuState == MenuObjectManager.MenuState.AutosaveWarning));
             Assert.True(GameHost.Until(() => MenuObjectManager.menuState == MenuObjectManager.MenuState.Title));
