@@ -160,7 +160,8 @@ namespace ChopperStorm.Tests
             });
             Assert.True(GameHost.Until(() => MenuObjectManager.menuState == State.GameOver, 2000));
             DeleteSave();
-            Assert.True(GameHost.Until(() => MenuObjectManager.menuState == State.Main, 900));
+            GameHost.Press(Buttons.A);
+            Assert.True(GameHost.Until(() => MenuObjectManager.menuState == State.Main));
             Assert.True(GameHost.Until(() => Saved() != null));
         }
 
