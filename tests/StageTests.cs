@@ -42,16 +42,17 @@ namespace ChopperStorm.Tests
         }
 
         /// <summary>
-        /// Puts player 0 (and the camera) left of an enemy, facing it.
+        /// Puts player 0 (and the camera) beside an enemy on the room's inner side, facing it.
         /// </summary>
         static void Face(GameObject enemy, float distance)
         {
             GameHost.Do(() =>
             {
-                Player0.SetPosition(enemy.Position - new Vector2(distance, 0));
+                float side = enemy.Position.X > Game1.CurrentStage.RoomWidth / 2 ? 1 : -1;
+                Player0.SetPosition(enemy.Position - new Vector2(side * distance, 0));
                 Player0.Velocity = Vector2.Zero;
                 Camera.Position = Player0.Position;
-                GameHost.Pad.RightStick = Vector2.UnitX;
+                GameHost.Pad.RightStick = new Vector2(side, 0);
             });
         }
 
