@@ -50,6 +50,8 @@ namespace ChopperStorm.Tests
         /// </summary>
         static void ToMainMenuWithNewSave()
         {
+            // Once there, no save of the game before is still being written.
+            GameHost.ToMainMenu();
             File.Delete(Path.Combine(GameHost.SaveFolder, "SavedGames", "Chopper Storm Save Data", "savegame.sav"));
             GameHost.ToMainMenu();
         }
@@ -77,7 +79,7 @@ namespace ChopperStorm.Tests
             GameHost.Do(() =>
             {
                 for (int i = 0; i < 10; i++)
-                    SaveManager.highScoreData.arcadeScores1p[i] = 100 * (10 - i);
+                    SaveManager.highScoreData.arcadeScores1p[i] = 10 * (10 - i);
                 SaveManager.SaveHighScores();
             });
             int[] table = GameHost.Get(() => SaveManager.highScoreData.arcadeScores1p.ToArray());
