@@ -58,8 +58,8 @@ namespace ChopperStormV1_5
                     Select2();
                 else if (InputManager.currentGamePadState[playerIndex].Buttons.A == ButtonState.Pressed)
                 {
-                    // The funds check compares against Price, but each step costs 10 times Price.
-                    if (PlayerHelicopterManager.Credits < Price)
+                    // Each step costs 10 times Price, so the funds check asks for that much.
+                    if (PlayerHelicopterManager.Credits < 10 * Price)
                     {
                         MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                         MenuObjectManager.notifyAndGoPopupMenu.Description = "Insufficient funds.";

@@ -10,16 +10,14 @@ namespace ChopperStorm.Tests
 {
     public class CampaignTests
     {
-        static readonly string SaveFile = Path.Combine(GameHost.SaveFolder, "SavedGames", "Chopper Storm Save Data", "savegame.sav");
-
         /// <summary>
         /// The campaign save as the storage stand-in holds it, or null when there is none.
         /// </summary>
         static SaveManager.SavedGameData? Saved()
         {
-            if (!File.Exists(SaveFile))
+            if (!File.Exists(GameHost.SaveFile))
                 return null;
-            using (Stream stream = File.OpenRead(SaveFile))
+            using (Stream stream = File.OpenRead(GameHost.SaveFile))
                 return (SaveManager.SavedGameData)new XmlSerializer(typeof(SaveManager.SavedGameData)).Deserialize(stream);
         }
 
@@ -30,8 +28,8 @@ namespace ChopperStorm.Tests
         {
             GameHost.Do(() =>
             {
-                if (File.Exists(SaveFile))
-                    File.Delete(SaveFile);
+                if (File.Exists(GameHost.SaveFile))
+                    File.Delete(GameHost.SaveFile);
             });
         }
 

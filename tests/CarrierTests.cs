@@ -30,16 +30,11 @@ namespace ChopperStorm.Tests
             Assert.Equal(State.Carrier, GameHost.Menu);
         }
 
-        static string Highlighted()
-        {
-            return GameHost.Get(() => System.Array.Find(MenuObjectManager.menuObjects, m => m.Active && m.Highlighted)?.Name);
-        }
-
         [Fact]
         public void LaunchPadDeploysTheSquadBesideTheCarrier()
         {
             ToCarrier();
-            Assert.Equal("Launch Pad", Highlighted());
+            Assert.Equal("Launch Pad", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(State.LaunchPadSquadSelect, GameHost.Menu);
             GameHost.Press(Buttons.DPadRight);
@@ -76,7 +71,7 @@ namespace ChopperStorm.Tests
         {
             ToCarrier();
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Hangar", Highlighted());
+            Assert.Equal("Hangar", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Hangar, GameHost.Menu);
             GameHost.Press(Buttons.A);
@@ -84,7 +79,7 @@ namespace ChopperStorm.Tests
             PlayerHelicopter heli = GameHost.Get(() => PlayerHelicopterManager.playerHelicopters[0]);
 
             // Equip: the right shoulder picks slot 1, X empties it, A fits the highlighted weapon.
-            Assert.Equal("Equip", Highlighted());
+            Assert.Equal("Equip", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Equip, GameHost.Menu);
             GameHost.Press(Buttons.RightShoulder);
@@ -112,7 +107,7 @@ namespace ChopperStorm.Tests
             // Repair: holding A buys armor.
             GameHost.Do(() => heli.Armor = heli.ArmorMax - 100);
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Repair", Highlighted());
+            Assert.Equal("Repair", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
             Hold(Buttons.A, 5);
@@ -120,12 +115,21 @@ namespace ChopperStorm.Tests
             Assert.True(GameHost.Get(() => PlayerHelicopterManager.Credits) < credits);
             GameHost.Press(Buttons.B);
             Assert.Equal(State.HangarOptions, GameHost.Menu);
+            // Short of one step's cost, repair says so and spends nothing.
+            GameHost.Do(() => PlayerHelicopterManager.Credits = 5);
+            GameHost.Press(Buttons.A);
+            Hold(Buttons.A, 5);
+            Assert.Equal("Insufficient funds.", GameHost.Get(() => MenuObjectManager.notifyAndGoPopupMenu.Description));
+            Assert.Equal(5, GameHost.Get(() => PlayerHelicopterManager.Credits));
+            GameHost.Do(() => PlayerHelicopterManager.Credits = credits);
+            GameHost.Press(Buttons.A);
+            Assert.Equal(State.HangarOptions, GameHost.Menu);
 
             // Refuel: holding A moves carrier fuel into the helicopter.
             GameHost.Do(() => heli.Fuel = 100);
             float carrierFuel = GameHost.Get(() => PlayerCarrier.Fuel);
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Refuel", Highlighted());
+            Assert.Equal("Refuel", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Hold(Buttons.A, 5);
             Assert.True(heli.Fuel > 100);
@@ -135,14 +139,14 @@ namespace ChopperStorm.Tests
 
             // Paint cycles the colours.
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Paint", Highlighted());
+            Assert.Equal("Paint", GameHost.Highlighted());
             int colour = heli.ColorVariation;
             GameHost.Press(Buttons.A);
             Assert.Equal((colour + 1) % 4, heli.ColorVariation);
 
             // Sell: half the price comes back and the helicopter is gone.
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Sell", Highlighted());
+            Assert.Equal("Sell", GameHost.Highlighted());
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.A);
@@ -185,7 +189,7 @@ namespace ChopperStorm.Tests
             ToCarrier();
             GameHost.Press(Buttons.DPadDown);
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Armory", Highlighted());
+            Assert.Equal("Armory", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Armory, GameHost.Menu);
             GameHost.Press(Buttons.A);
@@ -194,7 +198,7 @@ namespace ChopperStorm.Tests
 
             // Reload: the stick adds rounds, X fills the order, A buys it at the ammo cost.
             GameHost.Do(() => weapon.Ammo = weapon.AmmoMax - 20);
-            Assert.Equal("Reload", Highlighted());
+            Assert.Equal("Reload", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.True(GameHost.Get(() => MenuObjectManager.reloaderMenu.Active));
             int credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
@@ -214,7 +218,7 @@ namespace ChopperStorm.Tests
 
             // Sell: the gun and its ammo are paid back and the weapon is gone.
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Sell", Highlighted());
+            Assert.Equal("Sell", GameHost.Highlighted());
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
             int count = GameHost.Get(() => PlayerWeaponManager.playerWeapons.Count);
             GameHost.Press(Buttons.A);
@@ -254,13 +258,13 @@ namespace ChopperStorm.Tests
             ToCarrier();
             for (int i = 0; i < 3; i++)
                 GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Bridge", Highlighted());
+            Assert.Equal("Bridge", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Bridge, GameHost.Menu);
 
             // View Map: the map shows, no fuel burns, B comes back.
             float fuel = GameHost.Get(() => PlayerCarrier.Fuel);
-            Assert.Equal("View Map", Highlighted());
+            Assert.Equal("View Map", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             Assert.Equal(Game1.GameState.Map, GameHost.Get(() => Game1.gameState));
             Assert.True(GameHost.Get(() => PlayerCarrier.Viewing));
@@ -272,7 +276,7 @@ namespace ChopperStorm.Tests
 
             // Pilot Carrier: the stick moves the carrier and carrier fuel burns.
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Pilot Carrier", Highlighted());
+            Assert.Equal("Pilot Carrier", GameHost.Highlighted());
             Vector2 start = GameHost.Get(() => MapObjectManager.mapCarrier.Position);
             GameHost.Press(Buttons.A);
             Assert.True(GameHost.Get(() => PlayerCarrier.Piloting));
@@ -287,7 +291,7 @@ namespace ChopperStorm.Tests
             // Repair Base: holding A turns credits into carrier armor.
             GameHost.Do(() => MapObjectManager.mapCarrier.ChangeArmor(-500));
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Repair Base", Highlighted());
+            Assert.Equal("Repair Base", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             int credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
             Hold(Buttons.A, 5);
@@ -297,7 +301,7 @@ namespace ChopperStorm.Tests
 
             // Purchase Fuel: holding A turns credits into carrier fuel.
             GameHost.Press(Buttons.DPadDown);
-            Assert.Equal("Purchase Fuel", Highlighted());
+            Assert.Equal("Purchase Fuel", GameHost.Highlighted());
             fuel = GameHost.Get(() => PlayerCarrier.Fuel);
             GameHost.Press(Buttons.A);
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);

@@ -20,6 +20,7 @@ namespace ChopperStorm.Tests
         public static Game1 Game;
         public static VirtualGamePad Pad;
         public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "chopper-tests-" + Environment.ProcessId);
+        public static readonly string SaveFile = Path.Combine(SaveFolder, "SavedGames", "Chopper Storm Save Data", "savegame.sav");
 
         static Driver driver;
         static Exception crash;
@@ -152,6 +153,21 @@ namespace ChopperStorm.Tests
             Frames(3);
             Do(() => Pad.Held &= ~button);
             Frames(3);
+        }
+
+        public static string Highlighted()
+        {
+            return Get(() => Array.Find(MenuObjectManager.menuObjects, m => m.Active && m.Highlighted)?.Name);
+        }
+
+        /// <summary>
+        /// Moves down the current list until the named entry is highlighted.
+        /// </summary>
+        public static void MoveTo(string name)
+        {
+            for (int i = 0; i < 8 && Highlighted() != name; i++)
+                Press(Buttons.DPadDown);
+            Assert.Equal(name, Highlighted());
         }
 
         public static MenuObjectManager.MenuState Menu

@@ -11,6 +11,16 @@ namespace ChopperStorm.Tests
     /// </summary>
     public class GameObjectTests
     {
+        /// <summary>
+        /// A pooled round with the 28x7 sprite it is built with; firing may have given it another.
+        /// </summary>
+        static PlayerBullet Bullet(int slot)
+        {
+            PlayerBullet bullet = GameObjectManager.playerBullets[slot];
+            bullet.AssignSprite(GameObjectManager.PlayerSpriteSheet, new Rectangle(0, 256, 28, 7), false);
+            return bullet;
+        }
+
         [Fact]
         public void MovesStopsUnderFrictionAndKeepsItsBox()
         {
@@ -18,7 +28,7 @@ namespace ChopperStorm.Tests
             var result = GameHost.Get(() =>
             {
                 Camera.Position = new Vector2(640, 360);
-                PlayerBullet bullet = GameObjectManager.playerBullets[0];
+                PlayerBullet bullet = Bullet(0);
                 bullet.Initialize(new Vector2(100, 100), 0f, 10f);
                 bullet.Friction = 4f;
                 bullet.Update();
@@ -52,7 +62,7 @@ namespace ChopperStorm.Tests
             var result = GameHost.Get(() =>
             {
                 Camera.Position = new Vector2(640, 360);
-                PlayerBullet bullet = GameObjectManager.playerBullets[0];
+                PlayerBullet bullet = Bullet(0);
                 // Box from x -40 to -12: out of the room, inside its 50 border.
                 bullet.Initialize(new Vector2(-26, 300));
                 bool[] room = { bullet.OutsideRoom(false), bullet.OutsideRoom(true), bullet.OutsideRoom(-20f) };
@@ -75,7 +85,7 @@ namespace ChopperStorm.Tests
             GameHost.ToMainMenu();
             var result = GameHost.Get(() =>
             {
-                PlayerBullet a = GameObjectManager.playerBullets[0], b = GameObjectManager.playerBullets[1];
+                PlayerBullet a = Bullet(0), b = Bullet(1);
                 a.Initialize(new Vector2(200, 200), 0f);
                 b.Initialize(new Vector2(200, 200), MathHelper.PiOver2);
                 bool crossBoxes = a.IntersectTransformedBBoxes(b), crossPixels = a.IntersectPixels(b);

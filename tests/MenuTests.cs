@@ -18,36 +18,19 @@ namespace ChopperStorm.Tests
     /// </summary>
     public class MenuTests
     {
-        static readonly string SaveFile = Path.Combine(GameHost.SaveFolder, "SavedGames", "Chopper Storm Save Data", "savegame.sav");
-
         /// <summary>
         /// On the main menu with no save: the title loads the defaults and writes them.
         /// </summary>
         static void Start()
         {
-            if (File.Exists(SaveFile))
-                File.Delete(SaveFile);
+            if (File.Exists(GameHost.SaveFile))
+                File.Delete(GameHost.SaveFile);
             GameHost.ToMainMenu();
-        }
-
-        static string Highlighted()
-        {
-            return GameHost.Get(() => MenuObjectManager.menuObjects.First(m => m.Active && m.Highlighted).Name);
-        }
-
-        /// <summary>
-        /// Moves down the current list until the named entry is highlighted.
-        /// </summary>
-        static void MoveTo(string name)
-        {
-            for (int i = 0; i < 8 && Highlighted() != name; i++)
-                GameHost.Press(Buttons.DPadDown);
-            Assert.Equal(name, Highlighted());
         }
 
         static void Choose(string name)
         {
-            MoveTo(name);
+            GameHost.MoveTo(name);
             GameHost.Press(Buttons.A);
         }
 
@@ -61,7 +44,7 @@ namespace ChopperStorm.Tests
         /// </summary>
         static void PauseArcade()
         {
-            for (int i = 0; i < 8 && Highlighted() != "Campaign"; i++)
+            for (int i = 0; i < 8 && GameHost.Highlighted() != "Campaign"; i++)
                 GameHost.Press(Buttons.DPadUp);
             Choose("Arcade");
             GameHost.Press(Buttons.X);
@@ -78,18 +61,18 @@ namespace ChopperStorm.Tests
             Choose("Options");
             Assert.Equal(State.Options, GameHost.Menu);
             GameHost.Press(Buttons.DPadRight);
-            MoveTo("Sound");
+            GameHost.MoveTo("Sound");
             GameHost.Press(Buttons.DPadLeft);
-            MoveTo("Music");
+            GameHost.MoveTo("Music");
             GameHost.Press(Buttons.DPadLeft);
-            MoveTo("Vibration");
+            GameHost.MoveTo("Vibration");
             GameHost.Press(Buttons.A);
             Assert.Equal(0.9f, GameHost.Get(() => SoundEffect.MasterVolume), 3);
             Assert.Equal(0.9f, GameHost.Get(() => MediaPlayer.Volume), 3);
 
             GameHost.Press(Buttons.B);
             Assert.Equal(State.Main, GameHost.Menu);
-            Assert.True(GameHost.Until(() => File.Exists(SaveFile) && File.ReadAllText(SaveFile).Contains("<Difficulty>1</Difficulty>")));
+            Assert.True(GameHost.Until(() => File.Exists(GameHost.SaveFile) && File.ReadAllText(GameHost.SaveFile).Contains("<Difficulty>1</Difficulty>")));
 
             GameHost.ToMainMenu();
             SaveManager.SavedGameData data = GameHost.Get(() => SaveManager.savedGameData);
@@ -104,7 +87,7 @@ namespace ChopperStorm.Tests
             Assert.Equal(new[] { "Campaign Difficulty", "Sound", "Music", "Vibration", "Screen Adjust" }, Listed());
             GameHost.Press(Buttons.B);
             Assert.Equal(State.Paused, GameHost.Menu);
-            File.Delete(SaveFile);
+            File.Delete(GameHost.SaveFile);
         }
 
         [Fact]
@@ -134,7 +117,7 @@ namespace ChopperStorm.Tests
 
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Options, GameHost.Menu);
-            Assert.Equal("Screen Adjust", Highlighted());
+            Assert.Equal("Screen Adjust", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.DPadLeft);
             Assert.NotEqual(corner, GameHost.Get(() => Vector2.Transform(Vector2.Zero, Game1.MainDisplayMatrix)));
@@ -145,7 +128,7 @@ namespace ChopperStorm.Tests
             Assert.Equal((1, 1, 0.99f), (data.DisplayOffsetX, data.DisplayOffsetY, data.DisplayScale));
 
             GameHost.Do(() => Game1.MainDisplayMatrix = Matrix.Identity);
-            File.Delete(SaveFile);
+            File.Delete(GameHost.SaveFile);
         }
 
         [Fact]
@@ -189,7 +172,7 @@ namespace ChopperStorm.Tests
             Assert.Equal(topics, Listed());
             // A topic's text is drawn while it is highlighted.
             foreach (string topic in topics)
-                MoveTo(topic);
+                GameHost.MoveTo(topic);
             GameHost.Press(Buttons.B);
             Assert.Equal(State.Main, GameHost.Menu);
 

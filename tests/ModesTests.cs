@@ -22,21 +22,6 @@ namespace ChopperStorm.Tests
 
         static State Now { get { return MenuObjectManager.menuState; } }
 
-        static string Highlighted()
-        {
-            return GameHost.Get(() => MenuObjectManager.menuObjects.First(m => m.Active && m.Highlighted).Name);
-        }
-
-        /// <summary>
-        /// Moves down the main menu to the named entry.
-        /// </summary>
-        static void Choose(string name)
-        {
-            for (int i = 0; i < 8 && Highlighted() != name; i++)
-                GameHost.Press(Buttons.DPadDown);
-            Assert.Equal(name, Highlighted());
-        }
-
         static void PressSecond(Buttons button)
         {
             GameHost.Do(() => secondPad.Held |= button);
@@ -84,12 +69,12 @@ namespace ChopperStorm.Tests
             });
             int[] table = GameHost.Get(() => SaveManager.highScoreData.arcadeScores1p.ToArray());
 
-            Choose("Arcade");
+            GameHost.MoveTo("Arcade");
             GameHost.Press(Buttons.A);
             Assert.Equal(State.ArcadeSquadSelect, GameHost.Menu);
             GameHost.Press(Buttons.B);
             Assert.Equal(State.Main, GameHost.Menu);
-            Assert.Equal("Arcade", Highlighted());
+            Assert.Equal("Arcade", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.X);
             Assert.Equal(State.ArcadeChopperSelect, GameHost.Menu);
@@ -147,7 +132,7 @@ namespace ChopperStorm.Tests
 
             foreach (MenuObject menu in new MenuObject[] { MenuObjectManager.arcadeMenu, MenuObjectManager.bossRushMenu })
             {
-                Choose(menu.Name);
+                GameHost.MoveTo(menu.Name);
                 Func<int> players = () => menu is ArcadeMenu ? ((ArcadeMenu)menu).HighScorePlayerCount : ((BossRushMenu)menu).HighScorePlayerCount;
                 int start = GameHost.Get(players);
                 for (int i = start; i < 5; i++)
@@ -165,7 +150,7 @@ namespace ChopperStorm.Tests
         public void BossRushLockedThenUnlockedRecordsTheBestTime()
         {
             ToMainMenuWithNewSave();
-            Choose("Boss Rush");
+            GameHost.MoveTo("Boss Rush");
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Main, GameHost.Menu);
             Assert.Contains("not\navailable", GameHost.Get(() => MenuObjectManager.notificationPopupMenu.Active ? MenuObjectManager.notificationPopupMenu.Description : ""));
@@ -184,7 +169,7 @@ namespace ChopperStorm.Tests
             Guide.SimulateTrialMode = false;
             try
             {
-                Choose("Boss Rush");
+                GameHost.MoveTo("Boss Rush");
                 GameHost.Press(Buttons.A);
                 Assert.Equal(State.BossRushSquadSelect, GameHost.Menu);
                 GameHost.Press(Buttons.X);
@@ -219,7 +204,7 @@ namespace ChopperStorm.Tests
         public void VersusNeedsTheFullGameThenPlaysAndRematches()
         {
             GameHost.ToMainMenu();
-            Choose("Versus");
+            GameHost.MoveTo("Versus");
             // The message box is answered "Return to Main Menu", which leaves by the title.
             string printed = Printed(() =>
             {
@@ -236,7 +221,7 @@ namespace ChopperStorm.Tests
             Guide.SimulateTrialMode = false;
             try
             {
-                Choose("Versus");
+                GameHost.MoveTo("Versus");
                 GameHost.Press(Buttons.A);
                 Assert.Equal(State.VsSquadSelect, GameHost.Menu);
                 GameHost.Press(Buttons.X);
@@ -283,7 +268,7 @@ namespace ChopperStorm.Tests
             const int thousandKills = 21;
             // A pilot one kill short of the medal.
             GameHost.Do(() => SaveManager.savedGameData.TotalKills = 999);
-            Choose("Arcade");
+            GameHost.MoveTo("Arcade");
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.X);
             GameHost.Press(Buttons.A);
@@ -299,7 +284,7 @@ namespace ChopperStorm.Tests
             // The next start loads the medal back from the save.
             GameHost.ToMainMenu();
             Assert.True(GameHost.Get(() => SaveManager.savedGameData.medalUnlocked[thousandKills]));
-            Choose("Medals");
+            GameHost.MoveTo("Medals");
             GameHost.Press(Buttons.A);
             Assert.Equal(State.Medals, GameHost.Menu);
             Rectangle cell = new Rectangle(64 * thousandKills % 512, 64 * (64 * thousandKills / 512), 64, 64);
@@ -308,7 +293,7 @@ namespace ChopperStorm.Tests
 
             GameHost.Press(Buttons.B);
             Assert.Equal(State.Main, GameHost.Menu);
-            Assert.Equal("Medals", Highlighted());
+            Assert.Equal("Medals", GameHost.Highlighted());
         }
 
         /// <summary>
@@ -319,7 +304,7 @@ namespace ChopperStorm.Tests
         public void TrialCutsArcadeAndBossRushShort()
         {
             GameHost.ToMainMenu();
-            Choose("Arcade");
+            GameHost.MoveTo("Arcade");
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.X);
             GameHost.Press(Buttons.A);
@@ -336,7 +321,7 @@ namespace ChopperStorm.Tests
             });
             GameHost.Frames(10);
             GameHost.ToMainMenu();
-            Choose("Boss Rush");
+            GameHost.MoveTo("Boss Rush");
             GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.X);
             GameHost.Press(Buttons.A);

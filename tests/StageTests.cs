@@ -11,8 +11,6 @@ namespace ChopperStorm.Tests
 {
     public class StageTests
     {
-        static readonly string SaveFile = Path.Combine(GameHost.SaveFolder, "SavedGames", "Chopper Storm Save Data", "savegame.sav");
-
         /// <summary>
         /// Campaign, New Game with no progress saved: the map opens with player 0 deployed.
         /// </summary>
@@ -203,7 +201,7 @@ namespace ChopperStorm.Tests
             string printed = FightBoss();
             Assert.Contains("[Purchase Full Game]", printed);
             Assert.Equal(Game1.GameState.Menus, GameHost.Get(() => Game1.gameState));
-            Assert.Contains("<Level>0</Level>", File.ReadAllText(SaveFile));
+            Assert.Contains("<Level>0</Level>", File.ReadAllText(GameHost.SaveFile));
 
             Guide.SimulateTrialMode = false;
             try
@@ -211,7 +209,7 @@ namespace ChopperStorm.Tests
                 printed = FightBoss();
                 Assert.DoesNotContain("[Purchase Full Game]", printed);
                 Assert.Equal(1, GameHost.Get(() => MapObjectManager.Level));
-                Assert.True(GameHost.Until(() => File.ReadAllText(SaveFile).Contains("<Level>1</Level>"), 120));
+                Assert.True(GameHost.Until(() => File.ReadAllText(GameHost.SaveFile).Contains("<Level>1</Level>"), 120));
             }
             finally
             {
