@@ -44,14 +44,16 @@ namespace ChopperStorm.Tests
         /// </summary>
         static void Face(GameObject enemy, float distance)
         {
-            GameHost.Do(() =>
-            {
-                float side = enemy.Position.X > Game1.CurrentStage.RoomWidth / 2 ? 1 : -1;
-                Player0.SetPosition(enemy.Position - new Vector2(side * distance, 0));
-                Player0.Velocity = Vector2.Zero;
-                Camera.Position = Player0.Position;
-                GameHost.Pad.RightStick = new Vector2(side, 0);
-            });
+            GameHost.Do(() => FaceNow(enemy, distance));
+        }
+
+        static void FaceNow(GameObject enemy, float distance)
+        {
+            float side = enemy.Position.X > Game1.CurrentStage.RoomWidth / 2 ? 1 : -1;
+            Player0.SetPosition(enemy.Position - new Vector2(side * distance, 0));
+            Player0.Velocity = Vector2.Zero;
+            Camera.Position = Player0.Position;
+            GameHost.Pad.RightStick = new Vector2(side, 0);
         }
 
         static Player Player0 { get { return GameObjectManager.players[0]; } }
@@ -172,10 +174,18 @@ namespace ChopperStorm.Tests
             Assert.IsType<StageCampaignBoss>(GameHost.Get(() => Game1.CurrentStage));
 
             Boss boss = GameHost.Get(() => GameObjectManager.bosses[0]);
-            Face(boss, 400);
-            Assert.True(GameHost.Until(() => GameObjectManager.enemyProjectiles.Any(pool => pool.Any(p => p.Active)), 600));
+            // Kept beside the moving boss, so that its shots stay in view and are not put away.
+            Assert.True(GameHost.Until(() =>
+            {
+                FaceNow(boss, 400);
+                return GameObjectManager.enemyProjectiles.Any(pool => pool.Any(p => p.Active));
+            }, 900));
             GameHost.Do(() => GameHost.Pad.LeftTrigger = 1);
-            Assert.True(GameHost.Until(() => boss.Armor < boss.InitialArmor, 300));
+            Assert.True(GameHost.Until(() =>
+            {
+                FaceNow(boss, 400);
+                return boss.Armor < boss.InitialArmor;
+            }, 300));
             GameHost.Do(() => { GameHost.Pad.LeftTrigger = 0; GameHost.Pad.RightStick = Vector2.Zero; });
 
             StringWriter output = new StringWriter();
