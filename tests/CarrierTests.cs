@@ -58,14 +58,6 @@ namespace ChopperStorm.Tests
             Assert.True(GameHost.Get(() => Vector2.Distance(MapObjectManager.mapPlayers.Position, MapObjectManager.mapCarrier.Position) < 60));
         }
 
-        static void Hold(Buttons button, int frames)
-        {
-            GameHost.Do(() => GameHost.Pad.Held |= button);
-            GameHost.Frames(frames);
-            GameHost.Do(() => GameHost.Pad.Held &= ~button);
-            GameHost.Frames(3);
-        }
-
         [Fact]
         public void HangarEquipsRepairsRefuelsPaintsAndSellsAHelicopter()
         {
@@ -110,7 +102,7 @@ namespace ChopperStorm.Tests
             Assert.Equal("Repair", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
-            Hold(Buttons.A, 5);
+            GameHost.Press(Buttons.A, 5);
             Assert.True(heli.Armor > heli.ArmorMax - 100);
             Assert.True(GameHost.Get(() => PlayerHelicopterManager.Credits) < credits);
             GameHost.Press(Buttons.B);
@@ -118,7 +110,7 @@ namespace ChopperStorm.Tests
             // Short of one step's cost, repair says so and spends nothing.
             GameHost.Do(() => PlayerHelicopterManager.Credits = 5);
             GameHost.Press(Buttons.A);
-            Hold(Buttons.A, 5);
+            GameHost.Press(Buttons.A, 5);
             Assert.Equal("Insufficient funds.", GameHost.Get(() => MenuObjectManager.notifyAndGoPopupMenu.Description));
             Assert.Equal(5, GameHost.Get(() => PlayerHelicopterManager.Credits));
             GameHost.Do(() => PlayerHelicopterManager.Credits = credits);
@@ -131,7 +123,7 @@ namespace ChopperStorm.Tests
             GameHost.Press(Buttons.DPadDown);
             Assert.Equal("Refuel", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
-            Hold(Buttons.A, 5);
+            GameHost.Press(Buttons.A, 5);
             Assert.True(heli.Fuel > 100);
             Assert.True(GameHost.Get(() => PlayerCarrier.Fuel) < carrierFuel);
             GameHost.Press(Buttons.B);
@@ -294,7 +286,7 @@ namespace ChopperStorm.Tests
             Assert.Equal("Repair Base", GameHost.Highlighted());
             GameHost.Press(Buttons.A);
             int credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
-            Hold(Buttons.A, 5);
+            GameHost.Press(Buttons.A, 5);
             Assert.True(GameHost.Get(() => PlayerCarrier.Armor) > PlayerCarrier.maxArmor - 500);
             Assert.True(GameHost.Get(() => PlayerHelicopterManager.Credits) < credits);
             GameHost.Press(Buttons.B);
@@ -305,7 +297,7 @@ namespace ChopperStorm.Tests
             fuel = GameHost.Get(() => PlayerCarrier.Fuel);
             GameHost.Press(Buttons.A);
             credits = GameHost.Get(() => PlayerHelicopterManager.Credits);
-            Hold(Buttons.A, 5);
+            GameHost.Press(Buttons.A, 5);
             Assert.True(GameHost.Get(() => PlayerCarrier.Fuel) > fuel);
             Assert.True(GameHost.Get(() => PlayerHelicopterManager.Credits) < credits);
             GameHost.Press(Buttons.B);

@@ -145,13 +145,15 @@ namespace ChopperStorm.Tests
         }
 
         /// <summary>
-        /// Holds a button long enough for the game to see it go down, then lets it go.
+        /// Holds a button for some frames, long enough for the game to see it go down, then lets
+        /// it go; on the stand-in's pad unless another is given.
         /// </summary>
-        public static void Press(Buttons button)
+        public static void Press(Buttons button, int frames = 3, VirtualGamePad pad = null)
         {
-            Do(() => Pad.Held |= button);
-            Frames(3);
-            Do(() => Pad.Held &= ~button);
+            pad = pad ?? Pad;
+            Do(() => pad.Held |= button);
+            Frames(frames);
+            Do(() => pad.Held &= ~button);
             Frames(3);
         }
 

@@ -22,14 +22,6 @@ namespace ChopperStorm.Tests
 
         static State Now { get { return MenuObjectManager.menuState; } }
 
-        static void PressSecond(Buttons button)
-        {
-            GameHost.Do(() => secondPad.Held |= button);
-            GameHost.Frames(3);
-            GameHost.Do(() => secondPad.Held &= ~button);
-            GameHost.Frames(3);
-        }
-
         /// <summary>
         /// Back to the main menu with the save a first start writes.
         /// </summary>
@@ -226,15 +218,15 @@ namespace ChopperStorm.Tests
                 Assert.Equal(State.VsSquadSelect, GameHost.Menu);
                 GameHost.Press(Buttons.X);
                 Assert.Equal(State.VsSquadSelect, GameHost.Menu);
-                PressSecond(Buttons.Start);
-                PressSecond(Buttons.DPadRight);
+                GameHost.Press(Buttons.Start, 3, secondPad);
+                GameHost.Press(Buttons.DPadRight, 3, secondPad);
                 Assert.Equal(2, GameHost.Get(() => PlayerHelicopterManager.SquadSize));
                 GameHost.Press(Buttons.X);
                 Assert.Equal(State.VsChopperSelect, GameHost.Menu);
 
                 for (int match = 0; match < 2; match++)
                 {
-                    PressSecond(Buttons.A);
+                    GameHost.Press(Buttons.A, 3, secondPad);
                     GameHost.Press(Buttons.A);
                     Assert.Equal(State.VsGame, GameHost.Menu);
                     Assert.True(GameHost.Get(() => Game1.CurrentStage is VsStage && GameObjectManager.vsPlayers[0].Active && GameObjectManager.vsPlayers[1].Active));
