@@ -255,13 +255,16 @@ namespace ChopperStormV1_5
 
         /// <summary>
         /// True when an opaque pixel of this sprite covers an opaque pixel of the other, both drawn
-        /// rotated and scaled as Draw shows them. Each pixel of this sprite is mapped into the
-        /// other's sprite rectangle.
+        /// rotated and scaled as Draw shows them. Each pixel of the smaller sprite is mapped into
+        /// the other's sprite rectangle.
         /// </summary>
         public bool IntersectPixels(GameObject other)
         {
             Rectangle sourceA = SpriteRectangle();
             Rectangle sourceB = other.SpriteRectangle();
+            // The test is the same either way round; walking the smaller sprite is cheaper.
+            if (sourceA.Width * sourceA.Height > sourceB.Width * sourceB.Height)
+                return other.IntersectPixels(this);
             Color[] colorsA = GetColors(Sprite);
             Color[] colorsB = GetColors(other.Sprite);
             int widthA = Sprite.Width, widthB = other.Sprite.Width;
