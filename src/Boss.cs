@@ -61,7 +61,6 @@ namespace ChopperStormV1_5
         }
         public override void Update()
         {
-            base.Update();
             // Timers keep decrementing below zero, so an attack fires only on the frame its timer
             // reaches exactly 0, and an idle timer never fires again until it is set to a positive
             // value.

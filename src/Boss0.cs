@@ -90,7 +90,7 @@ namespace ChopperStormV1_5
                     break;
                 case 3:
                     AttackSubTimers[3] = 30;
-                    AttackSubCount[3] = 1;
+                    AttackSubCount[3] = 0;
                     break;
             }
         }

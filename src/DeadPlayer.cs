@@ -109,8 +109,8 @@ namespace ChopperStormV1_5
 
         private void UpdateEngineSound()
         {
-            // Pan is clamped to 0 to 1, so wrecks left of the camera all play centred.
-            SoundManager.helicopterFalls.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280f, 0f, 1f);
+            // Pan is clamped to -1 to 1, so wrecks left of the camera pan left.
+            SoundManager.helicopterFalls.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280f, -1f, 1f);
             SoundManager.helicopterFalls.Instances[playerIndex].Volume = MathHelper.Clamp(0.25f + Velocity.Length() / 9f, 0f, 1f);
         }
 

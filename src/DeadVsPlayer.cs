@@ -96,9 +96,8 @@ namespace ChopperStormV1_5
 
         private void UpdateEngineSound()
         {
-            // Pan is clamped to 0 to 1, so wrecks left of the camera play centred instead of
-            // panning left.
-            SoundManager.helicopterFalls.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280, 0, 1);
+            // Pan is clamped to -1 to 1, so wrecks left of the camera pan left.
+            SoundManager.helicopterFalls.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280, -1, 1);
 
             SoundManager.helicopterFalls.Instances[playerIndex].Volume = MathHelper.Clamp(0.25f + Velocity.Length() / 9, 0, 1);
         }
@@ -127,7 +126,7 @@ namespace ChopperStormV1_5
 
             // The explosion is a player bomb with Scale.X set to 0, which hides it while it deals
             // the blast.
-            PlayerBomb playerBomb = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, Position, Angle, GameObjectManager.players[playerIndex].Velocity);
+            PlayerBomb playerBomb = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, Position, Angle, GameObjectManager.vsPlayers[playerIndex].Velocity);
             playerBomb.ExplosionRadius = 128;
             playerBomb.SourceRectangle = new Rectangle(256, 224, 30, 11);
             playerBomb.Power = 40000;

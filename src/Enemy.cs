@@ -75,13 +75,13 @@ namespace ChopperStormV1_5
 
             base.Update();
 
-            // Collisions run before targeting and shooting, so an enemy destroyed this frame can
-            // still aim and fire below.
+            // Collisions run before targeting and shooting, so an enemy destroyed this frame does
+            // not aim or fire below.
             CheckForCollisions();
 
             GetTargetClosest();
 
-            if (Gun != null)
+            if (Gun != null && Active)
             {
                 // The gun follows the body each frame before it updates and checks the shot.
                 Gun.Position = Position;

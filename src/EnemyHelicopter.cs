@@ -65,7 +65,7 @@ namespace ChopperStormV1_5
             {
                 for (int j = 0; j < i; j++)
                 {
-                    if (GameObjectManager.enemyHelicopters[j].Active)
+                    if (GameObjectManager.enemyHelicopters[i].Active && GameObjectManager.enemyHelicopters[j].Active)
                     {
                         // Two helis at exactly the same position give a zero difference, so the
                         // direction of the push rests on how VectorToAngle handles a zero vector.

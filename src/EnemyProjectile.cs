@@ -46,7 +46,7 @@ namespace ChopperStormV1_5
             // Assumes exactly four slots in players; a shorter array would throw here.
             for (int i = 0; i < 4; i++)
             {
-                if (GameObjectManager.players[i].Active && !GameObjectManager.players[i].Invincible)
+                if (Active && GameObjectManager.players[i].Active && !GameObjectManager.players[i].Invincible)
                 {
                     if (BoundingBox.Intersects(GameObjectManager.players[i].BoundingBox))
                     {
@@ -58,7 +58,7 @@ namespace ChopperStormV1_5
             for (int i = 0; i < 4; i++)
             {
                 // The owner test keeps a versus player's own shot from hitting them.
-                if (GameObjectManager.vsPlayers[i].Active && !GameObjectManager.vsPlayers[i].Invincible &&
+                if (Active && GameObjectManager.vsPlayers[i].Active && !GameObjectManager.vsPlayers[i].Invincible &&
                     GameObjectManager.vsPlayers[i].playerIndex != VsPlayerIndex)
                 {
                     // Cheap box test first; the per-pixel test only runs on overlap.

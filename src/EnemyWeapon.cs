@@ -145,8 +145,7 @@ namespace ChopperStormV1_5
         }
 
         /// <summary>
-        /// Null for Bomblets means nothing visible is drawn, and Draw then uses the whole sheet
-        /// only if this ever returned null with a sprite expected.
+        /// Null for Bomblets, which have nothing visible to draw.
         /// </summary>
         private Rectangle? SourceRectangle
         {
@@ -322,6 +321,8 @@ namespace ChopperStormV1_5
 
         public void Draw(SpriteBatch spriteBatch, float layerDepth)
         {
+            if (SourceRectangle == null)
+                return;
             spriteBatch.Draw(GameObjectManager.EnemySpriteSheet, Position, SourceRectangle, Color.White, Angle, Origin, 1f, SpriteEffects.None, layerDepth);
 
             // Shadow offset down-left and drawn slightly behind the weapon.

@@ -41,7 +41,7 @@ namespace ChopperStormV1_5
             // Next is exclusive at the top, hence the + 1, which makes MovementTimeMax reachable.
             MovementTimer = Game1.random.Next(MovementTimeMin, MovementTimeMax + 1);
             Speed = 0;
-            var turnRate = Game1.RandomBetween(-Agility, Agility);
+            PseudoAngularSpeed = Game1.RandomBetween(-Agility, Agility);
 
             // Set the scale and source rectangle based on the level.
             Scale = new Vector2(0.25f);

@@ -65,7 +65,7 @@ namespace ChopperStormV1_5
 
             Speed = 0;
 
-            float i = Game1.RandomBetween(-Agility, Agility);
+            PseudoAngularSpeed = Game1.RandomBetween(-Agility, Agility);
         }
 
         public override void Update() 

@@ -342,9 +342,9 @@ namespace ChopperStormV1_5
 
         private void UpdateEngineSound()
         {
-            // Pan is clamped to 0..1, so a player left of the camera centre is panned to the
-            // centre rather than the left. At 640 units right of the camera the pan is 0.375.
-            SoundManager.helicopterLoops.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280f, 0, 1);
+            // Pan is clamped to -1..1, so a player left of the camera centre is panned to the
+            // left. At 640 units right of the camera the pan is 0.375.
+            SoundManager.helicopterLoops.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * (Position.X - Camera.Position.X) / 1280f, -1, 1);
             // Idle engine volume is 0.25; it reaches full volume at speed 6.75.
             SoundManager.helicopterLoops.Instances[playerIndex].Volume = MathHelper.Clamp(0.25f + Velocity.Length() / 9f, 0, 1);
         }

@@ -19,6 +19,10 @@ namespace ChopperStormV1_5
         bool Invisible = false;
         int InvincibilityTimer = 0;
         int InvincibilityBlinkTimer = 0;
+        /// <summary>
+        /// Which higher-indexed craft this one overlapped on the last check.
+        /// </summary>
+        bool[] Touching = new bool[4];
 
         public float BladeAngle = Game1.RandomBetween(0, MathHelper.Pi * 2);
 
@@ -71,6 +75,7 @@ namespace ChopperStormV1_5
             SpecialWeaponTimer = 0;
             MainWeaponTimer = 0;
             LayerDepth = 0.05f;
+            Touching = new bool[4];
             EnableInvincibility();
         }
 
@@ -256,9 +261,9 @@ namespace ChopperStormV1_5
         }
         void UpdateEngineSound()
         {
-            // Pan reaches full right 1280/0.75, about 1707 px, right of the camera. Craft to the
-            // left of the camera clamp to centre pan.
-            SoundManager.helicopterLoops.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * ((Position.X - Camera.Position.X) / 1280f), 0, 1);
+            // Pan reaches full right 1280/0.75, about 1707 px, right of the camera, and full left
+            // as far to its left.
+            SoundManager.helicopterLoops.Instances[playerIndex].Pan = MathHelper.Clamp(0.75f * ((Position.X - Camera.Position.X) / 1280f), -1, 1);
             // Volume is 0.25 at rest and reaches 1 at a speed of 6.75.
             SoundManager.helicopterLoops.Instances[playerIndex].Volume = MathHelper.Clamp(0.25f + Velocity.Length() / 9, 0, 1);
         }
@@ -266,11 +271,13 @@ namespace ChopperStormV1_5
         {
             if (!Invincible)
             {
-                // Each pair is checked only once, by the lower index, so a collision deals 20
-                // damage to each craft a single time. The upper bound of 4 assumes vsPlayers has
-                // four entries.
+                // Each pair is checked only once, by the lower index, and a contact that lasts
+                // several frames counts only on its first, so a collision deals 20 damage to each
+                // craft a single time. The upper bound of 4 assumes vsPlayers has four entries.
                 for (int index = playerIndex + 1; index < 4; index++)
                 {
+                    bool wasTouching = Touching[index];
+                    Touching[index] = false;
                     if (GameObjectManager.vsPlayers[index].Active && !GameObjectManager.vsPlayers[index].Invincible)
                     {
                         // The cheap box test runs first, and the per-pixel test only runs when the
@@ -279,9 +286,13 @@ namespace ChopperStormV1_5
                         {
                             if (IntersectPixels(GameObjectManager.vsPlayers[index]))
                             {
-                                Damage(20, index);
-                                GameObjectManager.vsPlayers[index].Damage(20, playerIndex);
-                                SoundManager.cannonHits.Play(Position, 0, 0.5f);
+                                if (!wasTouching)
+                                {
+                                    Damage(20, index);
+                                    GameObjectManager.vsPlayers[index].Damage(20, playerIndex);
+                                    SoundManager.cannonHits.Play(Position, 0, 0.5f);
+                                }
+                                Touching[index] = true;
                             }
                         }
                     }

@@ -1041,10 +1041,10 @@ namespace ChopperStormV1_5
                     {
                         SoundManager.flameThrowerOns.Play(position, 0f, 0.5f);
                         // Pan is the horizontal offset from the camera, scaled by 0.75 and clamped
-                        // to the range 0 to 1. For example, a shot a full half-view to the right
-                        // of the camera pans to 0.75, and anything left of the camera pans to 0.
+                        // to the range -1 to 1. For example, a shot a full half-view to the right
+                        // of the camera pans to 0.75, and one a full half-view to the left to -0.75.
                         SoundManager.flameThrowerLoops.Instances[playerIndex].Pan = MathHelper.Clamp((0.75f *
-                            (position.X - Camera.Position.X)) / Camera.HalfViewWidth, 0f, 1f);
+                            (position.X - Camera.Position.X)) / Camera.HalfViewWidth, -1f, 1f);
                         SoundManager.flameThrowerLoops.Instances[playerIndex].Volume = 0.5f;
                         SoundManager.flameThrowerLoops.Instances[playerIndex].Play();
                     }

@@ -140,11 +140,11 @@ namespace ChopperStormV1_5
         {
             base.Update();
 
-            // Checks both player lists; only one pick-up happens per frame, since a deactivated
-            // pick-up can still match another player in this same loop.
+            // Checks both player lists; once deactivated, the pick-up matches no other player in
+            // this same loop.
             for (int i = 0; i < 4; i++)
             {
-                if (GameObjectManager.players[i].Active && BoundingBox.Intersects(GameObjectManager.players[i].BoundingBox))
+                if (Active && GameObjectManager.players[i].Active && BoundingBox.Intersects(GameObjectManager.players[i].BoundingBox))
                 {
                     //pack it in, you have it.
                     if (IntersectPixels(GameObjectManager.players[i]))
@@ -172,7 +172,7 @@ namespace ChopperStormV1_5
                     }
                 }
 
-                if (GameObjectManager.vsPlayers[i].Active && BoundingBox.Intersects(GameObjectManager.vsPlayers[i].BoundingBox))
+                if (Active && GameObjectManager.vsPlayers[i].Active && BoundingBox.Intersects(GameObjectManager.vsPlayers[i].BoundingBox))
                 {
                     //pack it in, you have it.
                     if (IntersectPixels(GameObjectManager.vsPlayers[i]))

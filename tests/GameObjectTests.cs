@@ -105,6 +105,28 @@ namespace ChopperStorm.Tests
         }
 
         [Fact]
+        public void HelicoptersPushOnlyLiveHelicoptersApart()
+        {
+            GameHost.ToMainMenu();
+            var result = GameHost.Get(() =>
+            {
+                EnemyHelicopter heli = GameObjectManager.enemyHelicopters[0], other = GameObjectManager.enemyHelicopters[1];
+                other.Initialize(new Vector2(500, 500));
+                other.Deactivate();
+                heli.Initialize(new Vector2(505, 500));
+                heli.Update();
+                float besideWreck = Vector2.Distance(heli.Position, new Vector2(505, 500));
+                other.Initialize(new Vector2(500, 500));
+                heli.Update();
+                bool apart = !heli.BoundingBox.Intersects(other.BoundingBox);
+                GameObjectManager.ClearAll();
+                return (besideWreck, apart);
+            });
+            Assert.InRange(result.besideWreck, 0f, 1f);
+            Assert.True(result.apart);
+        }
+
+        [Fact]
         public void BlastsDamageByRadiusAndLayerAndLasersHitForTheirPower()
         {
             GameHost.ToMainMenu();

@@ -231,7 +231,20 @@ namespace ChopperStorm.Tests
                     Assert.Equal(State.VsGame, GameHost.Menu);
                     Assert.True(GameHost.Get(() => Game1.CurrentStage is VsStage && GameObjectManager.vsPlayers[0].Active && GameObjectManager.vsPlayers[1].Active));
                     if (match == 1)
+                    {
+                        // Craft that run into each other lose 20 each once, however long they
+                        // stay together.
+                        Assert.True(GameHost.Until(() => !GameObjectManager.vsPlayers[0].Invincible && !GameObjectManager.vsPlayers[1].Invincible, 600));
+                        float[] armor = GameHost.Get(() => new[] { GameObjectManager.vsPlayers[0].Armor, GameObjectManager.vsPlayers[1].Armor });
+                        int frames = 0;
+                        GameHost.Until(() =>
+                        {
+                            GameObjectManager.vsPlayers[1].SetPosition(GameObjectManager.vsPlayers[0].Position);
+                            return ++frames == 10;
+                        }, 20);
+                        Assert.Equal(new[] { armor[0] - 20, armor[1] - 20 }, GameHost.Get(() => new[] { GameObjectManager.vsPlayers[0].Armor, GameObjectManager.vsPlayers[1].Armor }));
                         break;
+                    }
 
                     // The two start facing each other; only the first fires.
                     GameHost.Do(() => GameHost.Pad.LeftTrigger = 1);

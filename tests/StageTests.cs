@@ -180,6 +180,34 @@ namespace ChopperStorm.Tests
                 FaceNow(boss, 400);
                 return GameObjectManager.enemyProjectiles.Any(pool => pool.Any(p => p.Active));
             }, 900));
+
+            // It moves once a frame, as far as its speed, and its cross attack fires two bursts
+            // of four.
+            Vector2? last = null;
+            float moved = 0, speed = 0;
+            GameHost.Until(() =>
+            {
+                if (last != null)
+                {
+                    moved = Vector2.Distance(last.Value, boss.Position);
+                    speed = boss.Velocity.Length();
+                    return true;
+                }
+                last = boss.Position;
+                return false;
+            }, 2);
+            Assert.InRange(moved, speed - 0.25f, speed + 0.25f);
+            GameHost.Do(() =>
+            {
+                foreach (Boss2Special special in GameObjectManager.boss2Specials)
+                    special.Deactivate();
+                boss.AttackEvent(3);
+            });
+            Assert.True(GameHost.Until(() =>
+            {
+                FaceNow(boss, 400);
+                return GameObjectManager.boss2Specials.Count(s => s.Active) == 8;
+            }, 60));
             GameHost.Do(() => GameHost.Pad.LeftTrigger = 1);
             Assert.True(GameHost.Until(() =>
             {
