@@ -59,8 +59,8 @@ namespace ChopperStormV1_5
                     }
                     else
                     {
-                        // The fuel check only looks for a full tank. A partly full tank still
-                        // costs the whole 10 * Price, even when less than 10 fuel fits.
+                        // The fuel check only looks for a full tank. A partly full tank is
+                        // charged only for the fuel that fits, when that is less than 10.
                         if (PlayerCarrier.Fuel >= PlayerCarrier.maxFuel)
                         {
                             Deactivate();
@@ -72,7 +72,7 @@ namespace ChopperStormV1_5
                         }
                         else
                         {
-                            PlayerHelicopterManager.Credits -= 10 * Price;
+                            PlayerHelicopterManager.Credits -= (int)(MathHelper.Min(10, PlayerCarrier.maxFuel - PlayerCarrier.Fuel) * Price);
                             PlayerCarrier.ChangeFuel(10);
                         }
                     }

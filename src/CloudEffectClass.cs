@@ -61,12 +61,12 @@ public class CloudEffectClass
         vertexData[3].TextureCoordinate = InverseTextureScale * new Vector2(RegionWidth / RegionHeight, 1);
 
         PerlinMap = texture;
-        // Pixel offsets become texture units. At scale 2, an X offset of 640 px gives 0.5 * 640 /
-        // 1280 = 0.25.
-        TexturePosition.X = InverseTextureScale * texturePosition.X / RegionWidth;
+        // Pixel offsets become texture units; one unit spans RegionHeight pixels on both axes, as
+        // the quad maps it. At scale 2, an X offset of 720 px gives 0.5 * 720 / 720 = 0.5.
+        TexturePosition.X = InverseTextureScale * texturePosition.X / RegionHeight;
         TexturePosition.Y = InverseTextureScale * texturePosition.Y / RegionHeight;
         Billow = billow;
-        TextureVelocity.X = InverseTextureScale * textureVelocity.X / RegionWidth;
+        TextureVelocity.X = InverseTextureScale * textureVelocity.X / RegionHeight;
         TextureVelocity.Y = InverseTextureScale * textureVelocity.Y / RegionHeight;
         Cover = cover;
         Brightness = brightness;
@@ -86,24 +86,24 @@ public class CloudEffectClass
     }
 
     /// <summary>
-    /// Inputs are pixels per update, converted the same way as in Initialize. Changing RegionWidth
-    /// or RegionHeight afterwards changes the conversion.
+    /// Inputs are pixels per update, converted the same way as in Initialize. Changing
+    /// RegionHeight afterwards changes the conversion.
     /// </summary>
     public void SetAcceleration(float xAcceleration, float yAcceleration)
     {
-        TextureAcceleration.X = InverseTextureScale * xAcceleration / RegionWidth;
+        TextureAcceleration.X = InverseTextureScale * xAcceleration / RegionHeight;
         TextureAcceleration.Y = InverseTextureScale * yAcceleration / RegionHeight;
     }
 
     public void SetVelocity(float xSpeed, float ySpeed)
     {
-        TextureVelocity.X = InverseTextureScale * xSpeed / RegionWidth;
+        TextureVelocity.X = InverseTextureScale * xSpeed / RegionHeight;
         TextureVelocity.Y = InverseTextureScale * ySpeed / RegionHeight;
     }
 
     public void AddVelocity(float xSpeed, float ySpeed)
     {
-        TextureVelocity.X += InverseTextureScale * xSpeed / RegionWidth;
+        TextureVelocity.X += InverseTextureScale * xSpeed / RegionHeight;
         TextureVelocity.Y += InverseTextureScale * ySpeed / RegionHeight;
     }
 

@@ -696,17 +696,17 @@ namespace ChopperStormV1_5
         /// Draws four copies offset by borderWidth, one in each direction, then the text itself
         /// last so it sits on top in Deferred order.
         /// </summary>
-        public static void DrawStringBorder(SpriteBatch spriteBatch, SpriteFont font, string text, Vector2 position, Color fontColor, float borderWidth, Color rightBorderColor, Color topBorderColor, Color leftBorderColor, Color bottomBorderColor)
+        public static void DrawStringBorder(SpriteBatch spriteBatch, SpriteFont font, string text, Vector2 position, Color fontColor, float borderWidth, Color rightBorderColor, Color topBorderColor, Color leftBorderColor, Color bottomBorderColor, float scale = 1f, float layerDepth = 0f)
         {
-            spriteBatch.DrawString(font, text, new Vector2(position.X, position.Y + borderWidth), bottomBorderColor);
+            spriteBatch.DrawString(font, text, new Vector2(position.X, position.Y + borderWidth), bottomBorderColor, 0f, Vector2.Zero, scale, SpriteEffects.None, layerDepth);
 
-            spriteBatch.DrawString(font, text, new Vector2(position.X - borderWidth, position.Y), leftBorderColor);
+            spriteBatch.DrawString(font, text, new Vector2(position.X - borderWidth, position.Y), leftBorderColor, 0f, Vector2.Zero, scale, SpriteEffects.None, layerDepth);
 
-            spriteBatch.DrawString(font, text, new Vector2(position.X + borderWidth, position.Y), rightBorderColor);
+            spriteBatch.DrawString(font, text, new Vector2(position.X + borderWidth, position.Y), rightBorderColor, 0f, Vector2.Zero, scale, SpriteEffects.None, layerDepth);
 
-            spriteBatch.DrawString(font, text, new Vector2(position.X, position.Y - borderWidth), topBorderColor);
+            spriteBatch.DrawString(font, text, new Vector2(position.X, position.Y - borderWidth), topBorderColor, 0f, Vector2.Zero, scale, SpriteEffects.None, layerDepth);
 
-            spriteBatch.DrawString(font, text, position, fontColor);
+            spriteBatch.DrawString(font, text, position, fontColor, 0f, Vector2.Zero, scale, SpriteEffects.None, layerDepth);
         }
 
         /// <summary>
@@ -1027,7 +1027,7 @@ namespace ChopperStormV1_5
 
                 if (nonZeroDigitDrawn)
                 {
-                    DrawStringBorder(spriteBatch, spriteFont, StringDigits[digit], tempPos, color, borderWidth, rightBorderColor, topBorderColor, leftBorderColor, bottomBorderColor);
+                    DrawStringBorder(spriteBatch, spriteFont, StringDigits[digit], tempPos, color, borderWidth, rightBorderColor, topBorderColor, leftBorderColor, bottomBorderColor, scale, layerDepth);
                     tempPos.X += spriteFont.MeasureString(StringDigits[digit]).X * scale;
                 }
 
@@ -1126,7 +1126,7 @@ namespace ChopperStormV1_5
 
                 if (nonZeroDigitDrawn)
                 {
-                    DrawStringBorder(spriteBatch, spriteFont, StringDigits[digit], tempPos + new Vector2(.5f * (spacing - spriteFont.MeasureString(StringDigits[digit]).X), 0f), color, borderWidth, rightBorderColor, topBorderColor, leftBorderColor, bottomBorderColor);
+                    DrawStringBorder(spriteBatch, spriteFont, StringDigits[digit], tempPos + new Vector2(.5f * (spacing - spriteFont.MeasureString(StringDigits[digit]).X), 0f), color, borderWidth, rightBorderColor, topBorderColor, leftBorderColor, bottomBorderColor, 1f, layerDepth);
                     tempPos.X += spacing;
                 }
 

@@ -61,20 +61,20 @@ namespace ChopperStormV1_5
                     // Each step costs 10 times Price, so the funds check asks for that much.
                     if (PlayerHelicopterManager.Credits < 10 * Price)
                     {
+                        Deactivate();
                         MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                         MenuObjectManager.notifyAndGoPopupMenu.Description = "Insufficient funds.";
                         MenuObjectManager.notifyAndGoPopupMenu.SetUp(MenuObjectManager.MenuState.HangarOptions, false, MenuObjectManager.repairMenu);
-                        Deactivate();
                     }
                     else
                     {
                         PlayerHelicopter chop = PlayerHelicopterManager.playerHelicopters[MenuObjectManager.CurrentChopperIndex];
                         if (chop.Armor >= chop.ArmorMax)
                         {
+                            Deactivate();
                             MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                             MenuObjectManager.notifyAndGoPopupMenu.Description = "Helicopter is fully\nrepaired.";
                             MenuObjectManager.notifyAndGoPopupMenu.SetUp(MenuObjectManager.MenuState.HangarOptions, false, MenuObjectManager.repairMenu);
-                            Deactivate();
                         }
                         else
                         {

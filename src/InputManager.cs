@@ -145,12 +145,16 @@ namespace ChopperStormV1_5
         }
         public static void SetGamerPicture(int i)
         {
+            // A picture decoded by an earlier call is released before it is replaced.
+            if (GamerPictures[i] != DefaultGamerPictures[i])
+                GamerPictures[i].Dispose();
             for (int j = 0; j < Gamer.SignedInGamers.Count; j++)
             {
                 if (Gamer.SignedInGamers[j].PlayerIndex == playerIndex[i])
                 {
                     // Decodes the profile picture into a new texture on each call.
-                    GamerPictures[i] = Texture2D.FromStream(ThisGame.GraphicsDevice, Gamer.SignedInGamers[j].GetProfile().GetGamerPicture());
+                    using (var picture = Gamer.SignedInGamers[j].GetProfile().GetGamerPicture())
+                        GamerPictures[i] = Texture2D.FromStream(ThisGame.GraphicsDevice, picture);
                     return;
                 }
             }

@@ -470,13 +470,12 @@ namespace ChopperStormV1_5
                 {
                     if (PlayerCarrier.Fuel <= 0)
                     {
+                        // This popup deactivates first: Deactivate clears popupMenuPresent, which
+                        // Initialize on the notify popup then sets.
+                        Deactivate();
                         MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                         MenuObjectManager.notifyAndGoPopupMenu.Description = "No fuel on board.\n\nVisit bridge to\norder more.";
                         MenuObjectManager.notifyAndGoPopupMenu.SetUp(MenuObjectManager.MenuState.HangarOptions, false, MenuObjectManager.refuelMenu);
-                        // The notify popup is set up before this popup deactivates, and Deactivate
-                        // clears popupMenuPresent, which Initialize on the notify popup has just
-                        // set.
-                        Deactivate();
                     }
                     else
                     {
@@ -485,10 +484,10 @@ namespace ChopperStormV1_5
                         PlayerHelicopter heli = PlayerHelicopterManager.playerHelicopters[MenuObjectManager.CurrentChopperIndex];
                         if (heli.Fuel >= heli.FuelMax)
                         {
+                            Deactivate();
                             MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                             MenuObjectManager.notifyAndGoPopupMenu.Description = "Helicopter fuel tanks\nare full.";
                             MenuObjectManager.notifyAndGoPopupMenu.SetUp(MenuObjectManager.MenuState.HangarOptions, false, MenuObjectManager.refuelMenu);
-                            Deactivate();
                         }
                         else
                         {
@@ -675,6 +674,7 @@ namespace ChopperStormV1_5
                         // Neutralizing the input state keeps the A press that failed from being
                         // read again by the notify popup that opens next.
                         InputManager.NeutralizeControlState(); 
+                        Deactivate();
                         MenuObjectManager.notifyAndGoPopupMenu.Initialize(playerIndex);
                         MenuObjectManager.notifyAndGoPopupMenu.Description = "Insufficient funds.";
                         // The notify popup returns to whichever screen this popup was opened from;
@@ -687,7 +687,6 @@ namespace ChopperStormV1_5
                         {
                             MenuObjectManager.notifyAndGoPopupMenu.SetUp(MenuObjectManager.MenuState.ArmoryOptions, false, null);
                         }
-                        Deactivate();
                     }
                     else
                     {

@@ -50,7 +50,7 @@ namespace ChopperStormV1_5
         /// is free.
         /// </summary>
         static bool ShowGenericWarning = false;
-        static IOException Warning;
+        static Exception Warning;
 
         /// <summary>
         /// One handle is shared by the game load and game save machines. This works only because
@@ -615,7 +615,8 @@ namespace ChopperStormV1_5
                         {
                             ReadGameDataStream();
                         }
-                        catch (IOException e)
+                        // A file that does not parse is reported like one that cannot be read.
+                        catch (Exception e) when (e is IOException || e is InvalidOperationException)
                         {
                             ShowGenericWarning = true;
                             Warning = e;
@@ -623,8 +624,8 @@ namespace ChopperStormV1_5
                         finally
                         {
                             // The container is always closed and the machine returns to idle,
-                            // whether the read succeeded or raised an IOException. A later load
-                            // must open the container again.
+                            // whether the read succeeded or failed. A later load must open the
+                            // container again.
                             storageContainer.Dispose();
                             storageContainer = null;
                             gameLoadingState = LoadingState.NotLoading;
@@ -724,17 +725,18 @@ namespace ChopperStormV1_5
                     {
                         ReadHighScoreStream();
                     }
-                    catch (IOException e)
+                    catch (Exception e) when (e is IOException || e is InvalidOperationException)
                     {
-                        // This box is shown directly, without the ShowGenericWarning queue, so no
-                        // Guide.IsVisible check guards it.
-                        Guide.BeginShowMessageBox("Warning", e.Message, new string[] { "Accept" }, 0, MessageBoxIcon.Warning, ConfirmGenericWarning, null);
+                        // Queued like the game data's warnings, so it waits for any open Guide
+                        // dialog.
+                        ShowGenericWarning = true;
+                        Warning = e;
                     }
                     finally
                     {
                         // The store is disposed and the state returns to idle even if reading
-                        // threw. Only IOException is caught, so other exceptions still leave
-                        // through here.
+                        // threw. Only IO and parse errors are caught, so other exceptions still
+                        // leave through here.
                         highScoreTables.Dispose();
                         highScoreTables = null;
                         highScoreLoadingState = LoadingState.NotLoading;
@@ -752,7 +754,8 @@ namespace ChopperStormV1_5
                     try { WriteHighScoreStream(); }
                     catch (IOException e)
                     {
-                        Guide.BeginShowMessageBox("Warning", e.Message, new string[] { "Accept", "" }, 0, MessageBoxIcon.Warning, ConfirmGenericWarning, null);
+                        ShowGenericWarning = true;
+                        Warning = e;
                     }
                     finally
                     {

@@ -339,9 +339,7 @@ namespace ChopperStormV1_5
                     Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(1280, 0), new Vector2(1280, 200), 3, Color.White, 0);
                     Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(1280, 0), new Vector2(1080, 0), 3, Color.White, 0);
                     Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(1280, 720), new Vector2(1080, 720), 3, Color.White, 0);
-                    Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(1280, 720), new Vector2(1280, 540), 3, Color.White, 0);
-                    // This bottom-left mark reaches to y 520, the same as the SD 4:3 guide, while
-                    // the bottom-right one stops at 540.
+                    Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(1280, 720), new Vector2(1280, 520), 3, Color.White, 0);
                     Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(0, 720), new Vector2(0, 520), 3, Color.White, 0);
                     Game1.DrawLine(spriteBatch, Game1.WhitePixel, new Vector2(0, 720), new Vector2(200, 720), 3, Color.White, 0);
                     break;

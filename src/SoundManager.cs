@@ -195,7 +195,7 @@ namespace ChopperStormV1_5
 		/// there needs this size raised, and a slot left empty would make the pause, resume and
 		/// stop loops fail on null.
 		/// </summary>
-		static SoundGroup[] allStoppableSounds = new SoundGroup[36];
+		static SoundGroup[] allStoppableSounds = new SoundGroup[37];
 
 		static SoundEffect Start;
 		static SoundEffect MenuNavigate;
@@ -405,6 +405,7 @@ namespace ChopperStormV1_5
 			AddToStoppableSoundsArray(playerRevives, ref index);
 	
 			AddToStoppableSoundsArray(enemyExplodes, ref index);
+			AddToStoppableSoundsArray(fuelLights, ref index);
 	
 			AddToStoppableSoundsArray(pickupWeapons, ref index);
 			AddToStoppableSoundsArray(pickupFuels, ref index);

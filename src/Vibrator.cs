@@ -105,6 +105,8 @@ namespace ChopperStormV1_5
                      MathHelper.Clamp(low, 0, 1),
                      MathHelper.Clamp(high, 0, 1));
             }
+            else
+                GamePad.SetVibration(InputManager.playerIndex[playerIndex], 0, 0);
 
             for (int j = 0; j < vibrations.Length; j++)
             {

@@ -118,6 +118,22 @@ namespace ChopperStorm.Tests
             Assert.Equal(2, GameHost.Get(() => PlayerHelicopterManager.playerHelicopters.Count));
             Assert.Equal(6, GameHost.Get(() => PlayerWeaponManager.playerWeapons.Count));
             Assert.Equal(PlayerWeapon.WeaponType.Missiles2, GameHost.Get(() => PlayerWeaponManager.playerWeapons[5].weaponType));
+
+            // A save cut short is reported at the next start, which goes on to the main menu.
+            GameHost.Do(() => File.WriteAllText(GameHost.SaveFile, "<?xml version=\"1.0\"?>\n<SavedGameData>\n  <Level>2</Le"));
+            StringWriter output = new StringWriter();
+            TextWriter console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                GameHost.ToMainMenu();
+                Assert.True(GameHost.Until(() => output.ToString().Contains("[Warning]"), 60));
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            DeleteSave();
         }
 
         [Fact]

@@ -126,6 +126,14 @@ namespace ChopperStorm.Tests
             GameHost.Press(Buttons.A, 5);
             Assert.True(heli.Fuel > 100);
             Assert.True(GameHost.Get(() => PlayerCarrier.Fuel) < carrierFuel);
+            // A full tank is said over the options, which wait until it is read.
+            GameHost.Do(() => heli.Fuel = heli.FuelMax);
+            GameHost.Press(Buttons.A);
+            Assert.True(GameHost.Get(() => MenuObjectManager.notifyAndGoPopupMenu.Active && MenuObjectManager.popupMenuPresent));
+            GameHost.Press(Buttons.A);
+            Assert.Equal(State.HangarOptions, GameHost.Menu);
+            Assert.Equal("Refuel", GameHost.Highlighted());
+            GameHost.Press(Buttons.A);
             GameHost.Press(Buttons.B);
             Assert.Equal(State.HangarOptions, GameHost.Menu);
 

@@ -79,6 +79,9 @@ namespace ChopperStorm.Tests
                 return data;
             });
             Assert.True(image.Count(c => c.R > 150 && c.G > 150 && c.B > 150) > image.Length / 20);
+            // A drift in pixels moves the clouds alike on both axes: 720 pixels a texture unit.
+            Vector2 drift = GameHost.Get(() => RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 1f, 0f, Vector2.Zero, new Vector2(720, 720), new Vector4(0.6f), 1f, 0f, 0.1f).TextureVelocity);
+            Assert.Equal(Vector2.One, drift);
 
             FlyInto(MapObjectManager.mapBases[0]);
             Assert.IsType<StageBases>(GameHost.Get(() => Game1.CurrentStage));
