@@ -121,18 +121,7 @@ namespace ChopperStorm.Tests
 
             // A save cut short is reported at the next start, which goes on to the main menu.
             GameHost.Do(() => File.WriteAllText(GameHost.SaveFile, "<?xml version=\"1.0\"?>\n<SavedGameData>\n  <Level>2</Le"));
-            StringWriter output = new StringWriter();
-            TextWriter console = System.Console.Out;
-            System.Console.SetOut(output);
-            try
-            {
-                GameHost.ToMainMenu();
-                Assert.True(GameHost.Until(() => output.ToString().Contains("[Warning]"), 60));
-            }
-            finally
-            {
-                System.Console.SetOut(console);
-            }
+            Assert.Contains("[Warning]", GameHost.Printed(() => GameHost.ToMainMenu()));
             DeleteSave();
         }
 

@@ -157,6 +157,19 @@ namespace ChopperStorm.Tests
             Frames(3);
         }
 
+        /// <summary>
+        /// What the game wrote to standard output while the action ran.
+        /// </summary>
+        public static string Printed(Action action)
+        {
+            StringWriter writer = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(writer);
+            try { action(); }
+            finally { Console.SetOut(console); }
+            return writer.ToString();
+        }
+
         public static string Highlighted()
         {
             return Get(() => Array.Find(MenuObjectManager.menuObjects, m => m.Active && m.Highlighted)?.Name);

@@ -38,16 +38,6 @@ namespace ChopperStorm.Tests
             return File.ReadAllText(Directory.GetFiles(GameHost.SaveFolder, "highscores.sav", SearchOption.AllDirectories).Single());
         }
 
-        static string Printed(Action action)
-        {
-            StringWriter writer = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(writer);
-            try { action(); }
-            finally { Console.SetOut(console); }
-            return writer.ToString();
-        }
-
         [Fact]
         public void ArcadeRunEntersTheHighScoreTable()
         {
@@ -198,7 +188,7 @@ namespace ChopperStorm.Tests
             GameHost.ToMainMenu();
             GameHost.MoveTo("Versus");
             // The message box is answered "Return to Main Menu", which leaves by the title.
-            string printed = Printed(() =>
+            string printed = GameHost.Printed(() =>
             {
                 GameHost.Do(() => GameHost.Pad.Held |= Buttons.A);
                 Assert.True(GameHost.Until(() => Now == State.Title, 60));
@@ -316,7 +306,7 @@ namespace ChopperStorm.Tests
             Assert.Equal(State.ArcadeGame, GameHost.Menu);
             // The last 200 frames of the 210 seconds.
             GameHost.Do(() => typeof(ArcadeStage).GetField("DemoTimer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game1.CurrentStage, 200));
-            string printed = Printed(() => Assert.True(GameHost.Until(() => Now == State.Title, 600)));
+            string printed = GameHost.Printed(() => Assert.True(GameHost.Until(() => Now == State.Title, 600)));
             Assert.Contains("limited amount of time in arcade mode", printed);
 
             GameHost.Do(() =>
@@ -332,7 +322,7 @@ namespace ChopperStorm.Tests
             GameHost.Press(Buttons.A);
             Assert.True(GameHost.Until(() => GameObjectManager.bosses[0].Active && BossRushStage.ScoreTimer > 0, 600));
             GameHost.Do(() => GameObjectManager.bosses[0].Damage(GameObjectManager.bosses[0].Armor));
-            printed = Printed(() => Assert.True(GameHost.Until(() => Now == State.Title, 600)));
+            printed = GameHost.Printed(() => Assert.True(GameHost.Until(() => Now == State.Title, 600)));
             Assert.Contains("full version of this game is required", printed);
         }
     }
