@@ -1379,7 +1379,7 @@ namespace ChopperStormV1_5
                     {
                         //Background bar
                         if (backgroundFlipped)
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.None, 0f);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
                         else
                             spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
 
