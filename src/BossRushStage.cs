@@ -7,12 +7,12 @@ namespace ChopperStormV1_5
     /*
      * Boss rush Individual Stage (not global stage)
      */
+    /// <summary>
+    /// Boss rush stage for a single boss. It hands every pilot a fixed loadout and times the
+    /// boss fights.
+    /// </summary>
     class BossRushStage : Stage
     {
-        /// <summary>
-        /// Boss rush stage for a single boss. It hands every pilot a fixed loadout and times the
-        /// boss fights.
-        /// </summary>
         public static int InitialPlayerCount = 4;
 
         bool CountedDown = false;

@@ -29,15 +29,15 @@ public class Stage
     public bool PacifistConditionsMet;
     public bool Leavable;
 
-    /// <summary>
-    /// Deployed players start 100 px right, below, above or left of the entry point, by player
-    /// index.
-    /// </summary>
     public static float RoomBorderWidth = 50f;
 
     public float RoomWidth;
     public float RoomHeight;
 
+    /// <summary>
+    /// Deployed players start 100 px right, below, above or left of the entry point, by player
+    /// index.
+    /// </summary>
     public static Vector2[] RelativeInitialPlayerLocations =
     [
         new Vector2(100, 0),
