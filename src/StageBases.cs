@@ -26,13 +26,12 @@ namespace ChopperStormV1_5
         {
             BaseCount = baseCount;
             TurretCount = turretCount;
-            int EnemyCount = enemyCount;
 
             bases = new EnemyBase[BaseCount];
             bool Collides;
-            int Timer;
-            Rectangle placeholderRec;
-            Rectangle placeholdeeRec;
+            int tries;
+            Rectangle paddedBox;
+            Rectangle otherPaddedBox;
 
             // Bases go at random inside a margin of 1000 units horizontally and 800 vertically.
             // Each is retried until its box, padded 16 on every side, clears the earlier bases.
@@ -42,7 +41,7 @@ namespace ChopperStormV1_5
                 bases[i] = new EnemyBase();
                 bases[i].Scale = Game1.Vector2_1;
 
-                Timer = 0;
+                tries = 0;
                 do
                 {//if it intersects, then we reset position, and try again
                     Collides = false;
@@ -50,18 +49,18 @@ namespace ChopperStormV1_5
                     // 5.5x screen size always gives.
                     bases[i].SetPosition(new Vector2(Game1.RandomBetween(1000, RoomWidth - 1000), Game1.RandomBetween(800, RoomHeight - 800)));
 
-                    placeholderRec = new Rectangle((int)bases[i].BoundingBox.X - 16, (int)bases[i].BoundingBox.Y - 16, (int)bases[i].BoundingBox.Width + 32, (int)bases[i].BoundingBox.Height + 32);
+                    paddedBox = new Rectangle(bases[i].BoundingBox.X - 16, bases[i].BoundingBox.Y - 16, bases[i].BoundingBox.Width + 32, bases[i].BoundingBox.Height + 32);
 
                     for (int j = 0; j < i; j++)
                     {
-                        placeholdeeRec = new Rectangle((int)bases[j].BoundingBox.X - 16, (int)bases[j].BoundingBox.Y - 16, (int)bases[j].BoundingBox.Width + 32, (int)bases[j].BoundingBox.Height + 32);
+                        otherPaddedBox = new Rectangle(bases[j].BoundingBox.X - 16, bases[j].BoundingBox.Y - 16, bases[j].BoundingBox.Width + 32, bases[j].BoundingBox.Height + 32);
 
-                        if (placeholderRec.Intersects(placeholdeeRec))
+                        if (paddedBox.Intersects(otherPaddedBox))
                             Collides = true;
                     }
 
-                    Timer++;
-                    if (Timer >= 1000)
+                    tries++;
+                    if (tries >= 1000)
                         Collides = false;
 
                 } while (Collides);
@@ -82,39 +81,39 @@ namespace ChopperStormV1_5
                 else
                     turrets[i].Gun.weaponType = EnemyWeapon.WeaponType.Missiles;
 
-                Timer = 0;
+                tries = 0;
                 do
                 {//if it intersects, then we reset position, and try again
                     Collides = false;
                     turrets[i].SetPosition(new Vector2(Game1.RandomBetween(1000, RoomWidth - 1000), Game1.RandomBetween(800, RoomHeight - 800)));
 
-                    placeholderRec = new Rectangle((int)turrets[i].BoundingBox.X - 16, (int)turrets[i].BoundingBox.Y - 16, (int)turrets[i].BoundingBox.Width + 32, (int)turrets[i].BoundingBox.Height + 32);
+                    paddedBox = new Rectangle(turrets[i].BoundingBox.X - 16, turrets[i].BoundingBox.Y - 16, turrets[i].BoundingBox.Width + 32, turrets[i].BoundingBox.Height + 32);
 
                     for (int j = 0; j < i; j++)
                     {
-                        placeholdeeRec = new Rectangle((int)turrets[j].BoundingBox.X - 16, (int)turrets[j].BoundingBox.Y - 16, (int)turrets[j].BoundingBox.Width + 32, (int)turrets[j].BoundingBox.Height + 32);
+                        otherPaddedBox = new Rectangle(turrets[j].BoundingBox.X - 16, turrets[j].BoundingBox.Y - 16, turrets[j].BoundingBox.Width + 32, turrets[j].BoundingBox.Height + 32);
 
-                        if (placeholderRec.Intersects(placeholdeeRec))
+                        if (paddedBox.Intersects(otherPaddedBox))
                             Collides = true;
                     }
 
                     // Turrets also avoid every base, so bases must be placed first.
                     for (int j = 0; j < BaseCount; j++)
                     {
-                        placeholdeeRec = new Rectangle((int)bases[j].BoundingBox.X - 16, (int)bases[j].BoundingBox.Y - 16, (int)bases[j].BoundingBox.Width + 32, (int)bases[j].BoundingBox.Height + 32);
+                        otherPaddedBox = new Rectangle(bases[j].BoundingBox.X - 16, bases[j].BoundingBox.Y - 16, bases[j].BoundingBox.Width + 32, bases[j].BoundingBox.Height + 32);
 
-                        if (placeholderRec.Intersects(placeholdeeRec))
+                        if (paddedBox.Intersects(otherPaddedBox))
                             Collides = true;
                     }
 
-                    Timer++;
-                    if (Timer >= 1000)
+                    tries++;
+                    if (tries >= 1000)
                         Collides = false;
 
                 } while (Collides);
             }
 
-            for (int i = 0; i < EnemyCount; i++)
+            for (int i = 0; i < enemyCount; i++)
             {
                 // Planes (10% chance) only appear after map level 0. The rest split into tanks
                 // 1/3, helis 1/3 and humvees 1/3 of what remains.
