@@ -30,7 +30,7 @@ namespace ChopperStormV1_5
             EnemyHelicopterCount = (int)Math.Round(MathHelper.Lerp(0, 9, level / 3f) + Game1.random.Next(8, 11));
             // A roll below 1 gives no planes, so most low-level stages have none, and the count
             // never exceeds the level.
-            PlaneCount = (int)MathHelper.Clamp((float)Game1.random.Next(-2, 3), 0, (float)level);
+            PlaneCount = MathHelper.Clamp(Game1.random.Next(-2, 3), 0, level);
             //Create enemy helicopters with random weapon types
             enemyHelicopters = new EnemyHelicopter[EnemyHelicopterCount];
             for (int i = 0; i < EnemyHelicopterCount; i++)
@@ -120,8 +120,8 @@ namespace ChopperStormV1_5
             else position = new Vector2(640f - 0.5f * size.X, 710 - size.Y);
             // The backing box stretches from 5 px above the text down to the bottom of the
             // 720-high screen.
-            int View = (int)(725f - position.Y);
-            spriteBatch.Draw(Game1.WhitePixel, new Rectangle((int)position.X - 10, 720 - View, (int)(size.X + 20), View), new Color(0, 0, 0, 64));
+            int height = (int)(725f - position.Y);
+            spriteBatch.Draw(Game1.WhitePixel, new Rectangle((int)position.X - 10, 720 - height, (int)(size.X + 20), height), new Color(0, 0, 0, 64));
             spriteBatch.DrawString(FontManager.HUDFont, targetString, position, Color.White);
         }
         public override void ExitToMap()
