@@ -30,11 +30,11 @@ namespace ChopperStormV1_5
             LayerDepth = 0.9f;
             // Stage size grows with map level: level 0 gives 0.8 * 5.5 * 1280 = 5632 wide, level 3
             // or more gives 7040 (Lerp is not clamped, so higher levels keep growing).
-            float Scale = MathHelper.Lerp(0.8f, 1f, MapObjectManager.Level / 3f);
+            float stageScale = MathHelper.Lerp(0.8f, 1f, MapObjectManager.Level / 3f);
             // Base count is random in [5 + Level, 5 + 2 * Level], so at Level 0 it is always 5.
             // Turrets get 9-12 and vehicles 10-12, plus up to 6 more as Level rises to 3.
-            stage = new StageBases((int)(Scale * 5.5f * 1280),
-                (int)(Scale * 5.5f * 720), Game1.random.Next(5 + Level, 6 + 2 * Level),
+            stage = new StageBases((int)(stageScale * 5.5f * 1280),
+                (int)(stageScale * 5.5f * 720), Game1.random.Next(5 + Level, 6 + 2 * Level),
                 (int)Math.Round(MathHelper.Lerp(0, 6, Level / 3f) + Game1.random.Next(9, 13)),
                 (int)Math.Round(MathHelper.Lerp(0, 6, Level / 3f) + Game1.random.Next(10, 13)));
         }
@@ -177,17 +177,17 @@ namespace ChopperStormV1_5
                 #region Check for Crash
                 // Entering the stage needs at least one player deployed; with none, touching the
                 // marker does nothing.
-                bool flat = true;
+                bool noPlayerDeployed = true;
                 for (int i = 0; i < GameObjectManager.players.Length; i++)
                 {
                     if (GameObjectManager.players[i].Deployed)
                     {
-                        flat = false;
+                        noPlayerDeployed = false;
                         break;
                     }
                 }
 
-                if (!flat)
+                if (!noPlayerDeployed)
                 {
                     if (this.BoundingBox.Intersects(MapObjectManager.mapPlayers.BoundingBox))
                     {
@@ -326,7 +326,7 @@ namespace ChopperStormV1_5
                 0f, 0.5f * Scale, Vector2.Zero);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.RingThick,
-                (int)(lifeTime / 2),
+                lifeTime / 2,
                 new Color(064, 064, 064, 000), Game1.ColorClear,
                 position,
                 LayerDepth,
@@ -337,7 +337,7 @@ namespace ChopperStormV1_5
                 4f * Scale / lifeTime);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.RingThick,
-                (int)(lifeTime),
+                lifeTime,
                 new Color(127, 127, 127, 000), Game1.ColorClear,
                 position,
                 LayerDepth,
