@@ -140,17 +140,17 @@ namespace ChopperStormV1_5
         private void UpdateCollisions()
         {
             // Determine whether any players are deployed, and if they are, check for a collision.
-            var useFollowers = true;
+            var noPlayerDeployed = true;
             for (var i = 0; i < GameObjectManager.players.Length; i++)
             {
                 if (GameObjectManager.players[i].Deployed)
                 {
-                    useFollowers = false;
+                    noPlayerDeployed = false;
                     break;
                 }
             }
 
-            if (!useFollowers)
+            if (!noPlayerDeployed)
             {
                 if (BoundingBox.Intersects(MapObjectManager.mapPlayers.BoundingBox))
                 {
