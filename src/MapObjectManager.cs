@@ -75,15 +75,15 @@ namespace ChopperStormV1_5
 
             // Shared write cursor into mapObjects, advanced by each AddMapObject call. The call
             // order below fixes the update and draw order.
-            int jj = 0;
+            int next = 0;
 
-            AddMapObject(mapCarrier, ref jj);
-            AddMapObject(deadCarrier, ref jj);
-            AddMapObject(mapPlayers, ref jj);
-            AddMapObject(deadMapPlayers, ref jj);
-            AddMapObject(mapBases, ref jj);
-            AddMapObject(mapEnemySquads, ref jj);
-            AddMapObject(mapBoss, ref jj);
+            AddMapObject(mapCarrier, ref next);
+            AddMapObject(deadCarrier, ref next);
+            AddMapObject(mapPlayers, ref next);
+            AddMapObject(deadMapPlayers, ref next);
+            AddMapObject(mapBases, ref next);
+            AddMapObject(mapEnemySquads, ref next);
+            AddMapObject(mapBoss, ref next);
 
         }
 
@@ -176,19 +176,19 @@ namespace ChopperStormV1_5
             {
                 case 0:
                     Game1.Clouds = ThisGame.CreateStaticMap(128, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 0f, 1f);
-                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 32f, 0f, Vector2.Zero, Game1.AngleToVector(0.1f, (Game1.RandomBetween(0f, 6.28318548f))), new Vector4(0.35f), 2f, 0.05f, 0.1f);
+                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 32f, 0f, Vector2.Zero, Game1.AngleToVector(0.1f, Game1.RandomBetween(0f, MathHelper.TwoPi)), new Vector4(0.35f), 2f, 0.05f, 0.1f);
                     break;
                 case 1:
                     Game1.Clouds = ThisGame.CreateStaticMap(128, 1f, 1f, 1f, 0.5f, 1f, 1f, 1f, 1f, 0f, 1f);
-                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 16f, 0f, Vector2.Zero, Game1.AngleToVector(0.15f, (Game1.RandomBetween(0f, 6.28318548f))), new Vector4(0.6f, 0.6f, 0.6f, 0.2f), 0.6f, -0.2f, 0.1f);
+                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 16f, 0f, Vector2.Zero, Game1.AngleToVector(0.15f, Game1.RandomBetween(0f, MathHelper.TwoPi)), new Vector4(0.6f, 0.6f, 0.6f, 0.2f), 0.6f, -0.2f, 0.1f);
                     break;
                 case 2:
                     Game1.Clouds = ThisGame.CreateStaticMap(128, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 0f, 1f);
-                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 32f, 0f, Vector2.Zero, Game1.AngleToVector(0.1f, (Game1.RandomBetween(0f, 6.28318548f))), new Vector4(0.5f), 1.75f, 0.05f, 0.1f);
+                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 32f, 0f, Vector2.Zero, Game1.AngleToVector(0.1f, Game1.RandomBetween(0f, MathHelper.TwoPi)), new Vector4(0.5f), 1.75f, 0.05f, 0.1f);
                     break;
                 case 3:
                     Game1.Clouds = ThisGame.CreateStaticMap(128, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 0f, 1f);
-                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 16f, 0f, Vector2.Zero, Game1.AngleToVector(0.5f, (Game1.RandomBetween(0f, 6.28318548f))), new Vector4(0.75f, 0.75f, 0.75f, 0.85f), 1.25f, 0.1f, 0.1f);
+                    RenderEffectManager.InitializeCloudEffect(Game1.Clouds, 16f, 0f, Vector2.Zero, Game1.AngleToVector(0.5f, Game1.RandomBetween(0f, MathHelper.TwoPi)), new Vector4(0.75f, 0.75f, 0.75f, 0.85f), 1.25f, 0.1f, 0.1f);
                     break;
             }
 
