@@ -157,8 +157,8 @@ namespace ChopperStormV1_5
                 -InputManager.currentGamePadState[playerIndex].ThumbSticks.Left.Y);
 
             //Drag force is Drag * Velocity.Length()^2
-            float a = Velocity.Length();
-            float fdrag = Drag * a * a;
+            float speed = Velocity.Length();
+            float fdrag = Drag * speed * speed;
 
             // When drag would exceed the speed (speed above 1/Drag = 20), the squad stops dead
             // instead of reversing.
