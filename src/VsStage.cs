@@ -47,7 +47,7 @@ namespace ChopperStormV1_5 {
 
         public override void Resume(EntryLocation entryLocation) {
             Vector2 desiredTarget;
-            int[] NumericalOrder = new int[PlayerHelicopterManager.MaxSquadSize];
+            int[] colorVariations = new int[PlayerHelicopterManager.MaxSquadSize];
 
             // Kills reset every time the stage is resumed, while lives, totals and wins are kept.
             CurrentKills = new int[PlayerHelicopterManager.MaxSquadSize];
@@ -82,28 +82,28 @@ namespace ChopperStormV1_5 {
             // permutation of 0-3.
             switch (BackgroundManager.environment) {
                 case BackgroundManager.Environment.Desert:
-                    NumericalOrder[0] = 2;
-                    NumericalOrder[1] = 0;
-                    NumericalOrder[2] = 1;
-                    NumericalOrder[3] = 3;
+                    colorVariations[0] = 2;
+                    colorVariations[1] = 0;
+                    colorVariations[2] = 1;
+                    colorVariations[3] = 3;
                     break;
                 case BackgroundManager.Environment.Jungle:
-                    NumericalOrder[0] = 0;
-                    NumericalOrder[1] = 2;
-                    NumericalOrder[2] = 3;
-                    NumericalOrder[3] = 1;
+                    colorVariations[0] = 0;
+                    colorVariations[1] = 2;
+                    colorVariations[2] = 3;
+                    colorVariations[3] = 1;
                     break;
                 case BackgroundManager.Environment.Grassland:
-                    NumericalOrder[0] = 1;
-                    NumericalOrder[1] = 3;
-                    NumericalOrder[2] = 2;
-                    NumericalOrder[3] = 0;
+                    colorVariations[0] = 1;
+                    colorVariations[1] = 3;
+                    colorVariations[2] = 2;
+                    colorVariations[3] = 0;
                     break;
                 case BackgroundManager.Environment.Arctic:
-                    NumericalOrder[0] = 3;
-                    NumericalOrder[1] = 1;
-                    NumericalOrder[2] = 0;
-                    NumericalOrder[3] = 2;
+                    colorVariations[0] = 3;
+                    colorVariations[1] = 1;
+                    colorVariations[2] = 0;
+                    colorVariations[3] = 2;
                     break;
             }
             // k packs the included slots onto consecutive offsets, so slots 0 and 2 of a
@@ -116,7 +116,7 @@ namespace ChopperStormV1_5 {
                     desiredTarget = Camera.Position + StartPositions[i];
                     // The angle points each helicopter from its start position back at the map
                     // centre.
-                    GameObjectManager.vsPlayers[i].StartUp(desiredTarget, Game1.VectorToAngle(Camera.Position - desiredTarget), (PlayerHelicopter.HelicopterType)FreeChopperSelector.Hover[i], NumericalOrder[i]);
+                    GameObjectManager.vsPlayers[i].StartUp(desiredTarget, Game1.VectorToAngle(Camera.Position - desiredTarget), (PlayerHelicopter.HelicopterType)FreeChopperSelector.Hover[i], colorVariations[i]);
                 }
             }
         }
