@@ -192,15 +192,15 @@ namespace ChopperStormV1_5
             if (BackgroundElementsOn)
                 DrawBackgroundElements(spriteBatch, CurrentElementTexture);
         }
-        public static void DrawBackgroundElements(SpriteBatch spriteBatch, Texture2D backgroundElementTetxture)
+        public static void DrawBackgroundElements(SpriteBatch spriteBatch, Texture2D backgroundElementTexture)
         {
             for (int i = 0; i < ElementsToUse; i++)
             {
                 // Grassland scenery has no shadow; others draw a dark copy offset down-left by
                 // ShadowHeight, half a depth step behind the item.
                 if (environment != Environment.Grassland)
-                    spriteBatch.Draw(backgroundElementTetxture, backgroundElements[i].Position + new Vector2(-backgroundElements[i].ShadowHeight, backgroundElements[i].ShadowHeight), new Rectangle?(backgroundElements[i].SourceRectangle), Game1.ColorShadow, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, (backgroundElements[i].LayerDepth + 0.5f / backgroundElements.Length));
-                spriteBatch.Draw(backgroundElementTetxture, backgroundElements[i].Position, new Rectangle?(backgroundElements[i].SourceRectangle), Color.White, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, backgroundElements[i].LayerDepth);
+                    spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position + new Vector2(-backgroundElements[i].ShadowHeight, backgroundElements[i].ShadowHeight), new Rectangle?(backgroundElements[i].SourceRectangle), Game1.ColorShadow, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, (backgroundElements[i].LayerDepth + 0.5f / backgroundElements.Length));
+                spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position, new Rectangle?(backgroundElements[i].SourceRectangle), Color.White, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, backgroundElements[i].LayerDepth);
             }
         }
         public enum Environment
