@@ -38,7 +38,7 @@ namespace ChopperStormV1_5
             BackgroundManager.SetEnvironment((BackgroundManager.Environment)bossNumber);
             // Replaces up to the first four helicopters with the types chosen in the chopper
             // selector.
-            PlayerHelicopterManager.playerHelicopters.RemoveRange(0, (int)MathHelper.Min(4, PlayerHelicopterManager.playerHelicopters.Count));
+            PlayerHelicopterManager.playerHelicopters.RemoveRange(0, MathHelper.Min(4, PlayerHelicopterManager.playerHelicopters.Count));
             for(int i=0; i<4; i++)
                 PlayerHelicopterManager.AddHelicopter((PlayerHelicopter.HelicopterType)FreeChopperSelector.Hover[i]);
             PlayerWeaponManager.ClearAll();
