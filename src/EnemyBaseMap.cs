@@ -275,7 +275,7 @@ namespace ChopperStormV1_5
         /// </summary>
         private void CreateExplosionEffect(Vector2 position, float scale, int lifeTime)
         {
-            Vector2 Scale = new Vector2(scale);
+            Vector2 ScaleVector = new Vector2(scale);
 
             ParticleManager.InitializeParticle(
             ParticleManager.particleShapes.ExplosionFlash,
@@ -288,7 +288,7 @@ namespace ChopperStormV1_5
             Vector2.Zero,
             0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
             new Vector2(0.3f),
-            Scale / lifeTime);
+            ScaleVector / lifeTime);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.ExplosionFlash,
                 lifeTime,
@@ -300,7 +300,7 @@ namespace ChopperStormV1_5
                 Vector2.Zero,
                 0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
                 0.75f * new Vector2(0.3f),
-                0.75f * Scale / lifeTime);
+                0.75f * ScaleVector / lifeTime);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.ExplosionFlash,
                 lifeTime - 1,
@@ -312,7 +312,7 @@ namespace ChopperStormV1_5
                 Vector2.Zero,
                 0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
                 0.5f * new Vector2(0.3f),
-                0.5f * Scale / (lifeTime - 1));
+                0.5f * ScaleVector / (lifeTime - 1));
             // Placed just behind the flashes so the glow sits under them.
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.Gradient125,
@@ -323,7 +323,7 @@ namespace ChopperStormV1_5
                 LayerDepth - 0.101f,
                 Vector2.Zero,
                 Vector2.Zero,
-                0f, 0.5f * Scale, Vector2.Zero);
+                0f, 0.5f * ScaleVector, Vector2.Zero);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.RingThick,
                 lifeTime / 2,
@@ -334,7 +334,7 @@ namespace ChopperStormV1_5
                 Vector2.Zero,
                 0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
                 new Vector2(0.01f),
-                4f * Scale / lifeTime);
+                4f * ScaleVector / lifeTime);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.RingThick,
                 lifeTime,
@@ -345,7 +345,7 @@ namespace ChopperStormV1_5
                 Vector2.Zero,
                 0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
                 new Vector2(0.3f),
-                Game1.RandomBetween(1.5f, 1.85f) * new Vector2(Scale.X * Game1.RandomBetween(0.01f, 1f), Scale.Y) / lifeTime);
+                Game1.RandomBetween(1.5f, 1.85f) * new Vector2(ScaleVector.X * Game1.RandomBetween(0.01f, 1f), ScaleVector.Y) / lifeTime);
             ParticleManager.InitializeParticle(
                 ParticleManager.particleShapes.SmokeBig,
                 (int)(1.5f * lifeTime),
@@ -359,7 +359,7 @@ namespace ChopperStormV1_5
                 Vector2.Zero,
                 0f, Game1.RandomBetween(0, (float)Math.PI * 2), 0, 0, 0,
                 new Vector2(0.5f),
-                0.5f * Scale / lifeTime);
+                0.5f * ScaleVector / lifeTime);
         }
     }
 }
