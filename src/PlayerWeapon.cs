@@ -929,20 +929,20 @@ namespace ChopperStormV1_5
                     case PlayerWeapon.WeaponType.Bombs1:
                         // Bombs inherit the helicopter's current velocity instead of a fixed
                         // speed, so they carry the player's momentum when dropped.
-                        PlayerBomb playerBomb08 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
+                        PlayerBomb playerBomb1 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
                             GameObjectManager.players[playerIndex].Velocity);
-                        projectile = playerBomb08;
-                        playerBomb08.ExplosionRadius = ExplosionRadius;
-                        playerBomb08.SourceRectangle = new Rectangle(256, 240, 28, 11);
+                        projectile = playerBomb1;
+                        playerBomb1.ExplosionRadius = ExplosionRadius;
+                        playerBomb1.SourceRectangle = new Rectangle(256, 240, 28, 11);
                         MapStage.PyrotechnicsConditionsMet = MapStage.AdvancedWeaponryConditionsMet = false;
                         break;
 
                     case PlayerWeapon.WeaponType.Bombs2:
-                        PlayerBomb playerBomb09 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
+                        PlayerBomb playerBomb2 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
                             GameObjectManager.players[playerIndex].Velocity);
-                        projectile = playerBomb09;
-                        playerBomb09.ExplosionRadius = ExplosionRadius;
-                        playerBomb09.SourceRectangle = new Rectangle(256, 224, 30, 11);
+                        projectile = playerBomb2;
+                        playerBomb2.ExplosionRadius = ExplosionRadius;
+                        playerBomb2.SourceRectangle = new Rectangle(256, 224, 30, 11);
                         MapStage.PyrotechnicsConditionsMet = MapStage.AdvancedWeaponryConditionsMet = false;
                         break;
 
@@ -950,21 +950,21 @@ namespace ChopperStormV1_5
                         // Each bomblet gets a random kick of 0 to 2.5 in a random direction around
                         // the full circle, added to the player's velocity, so a stream of bomblets
                         // scatters.
-                        PlayerBomb playerBomb10 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
+                        PlayerBomb playerBomblet = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
                             Game1.AngleToVector(Game1.RandomBetween(0, 2.5f), Game1.RandomBetween(0, MathHelper.TwoPi)) +
                             GameObjectManager.players[playerIndex].Velocity);
-                        projectile = playerBomb10;
-                        playerBomb10.ExplosionRadius = ExplosionRadius;
-                        playerBomb10.SourceRectangle = new Rectangle(256, 256, 11, 7);
+                        projectile = playerBomblet;
+                        playerBomblet.ExplosionRadius = ExplosionRadius;
+                        playerBomblet.SourceRectangle = new Rectangle(256, 256, 11, 7);
                         MapStage.PyrotechnicsConditionsMet = MapStage.AdvancedWeaponryConditionsMet = false;
                         break;
 
                     case PlayerWeapon.WeaponType.Nuke:
-                        PlayerBomb playerBomb11 = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
+                        PlayerBomb playerNukeBomb = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs, position, angle,
                             GameObjectManager.players[playerIndex].Velocity);
-                        projectile = playerBomb11;
-                        playerBomb11.ExplosionRadius = ExplosionRadius;
-                        playerBomb11.SourceRectangle = new Rectangle(288, 224, 96, 19);
+                        projectile = playerNukeBomb;
+                        playerNukeBomb.ExplosionRadius = ExplosionRadius;
+                        playerNukeBomb.SourceRectangle = new Rectangle(288, 224, 96, 19);
                         // Marks the current stage as nuked the moment the Nuke is released, not
                         // when it lands.
                         Game1.CurrentStage.Nuked = true;
