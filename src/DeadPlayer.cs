@@ -155,13 +155,13 @@ namespace ChopperStormV1_5
 
             // The blast is delivered as a zero-width player bomb with radius 128 and power 40000,
             // inheriting the live player's velocity.
-            PlayerBomb newBull = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs,
+            PlayerBomb playerBomb = (PlayerBomb)GameObjectManager.InitializeGameObject(GameObjectManager.playerBombs,
                 Position, Angle, GameObjectManager.players[playerIndex].Velocity);
-            newBull.ExplosionRadius = 128;
-            newBull.SourceRectangle = new Rectangle(256, 224, 30, 11);
-            newBull.Power = 40000;
+            playerBomb.ExplosionRadius = 128;
+            playerBomb.SourceRectangle = new Rectangle(256, 224, 30, 11);
+            playerBomb.Power = 40000;
 
-            newBull.Scale.X = 0;
+            playerBomb.Scale.X = 0;
         }
 
         public override void Destroy()
