@@ -66,16 +66,16 @@ namespace ChopperStormV1_5
             BladeAngle -= MathHelper.ToRadians(16);
 
             //gets velocity
-            float speedSquared = Velocity.Length();
+            float speed = Velocity.Length();
 
             //find drag to subtract
-            float dragForce = Drag*speedSquared*speedSquared;
+            float dragForce = Drag*speed*speed;
 
             //check if the velocity is greater than drag to subtract
             if (dragForce > Velocity.Length())
                 Velocity = Vector2.Zero;
             else
-                Velocity -= (Drag*speedSquared)*Velocity;
+                Velocity -= (Drag*speed)*Velocity;
 
             // Scale.X doubles as the "still falling" flag: it is set to 0 on explosion, so this
             // block runs only once per crash.
