@@ -183,10 +183,10 @@ namespace ChopperStormV1_5
 
             ColorNode = -1;
 
-            ColorRate0.W = (float)(color1.A - color0.A) / (float)(lifeTime);
-            ColorRate0.X = (float)(color1.R - color0.R) / (float)(lifeTime);
-            ColorRate0.Y = (float)(color1.G - color0.G) / (float)(lifeTime);
-            ColorRate0.Z = (float)(color1.B - color0.B) / (float)(lifeTime);
+            ColorRate0.W = (float)(color1.A - color0.A) / lifeTime;
+            ColorRate0.X = (float)(color1.R - color0.R) / lifeTime;
+            ColorRate0.Y = (float)(color1.G - color0.G) / lifeTime;
+            ColorRate0.Z = (float)(color1.B - color0.B) / lifeTime;
 
             ColorRate1 = Vector4.Zero;
         }
@@ -205,19 +205,19 @@ namespace ChopperStormV1_5
 
             ColorNode = (int)(colorNode * lifeTime);
 
-            ColorRate0.W = (float)(color1.A - color0.A) / (float)(ColorNode);
-            ColorRate0.X = (float)(color1.R - color0.R) / (float)(ColorNode);
-            ColorRate0.Y = (float)(color1.G - color0.G) / (float)(ColorNode);
-            ColorRate0.Z = (float)(color1.B - color0.B) / (float)(ColorNode);
+            ColorRate0.W = (float)(color1.A - color0.A) / ColorNode;
+            ColorRate0.X = (float)(color1.R - color0.R) / ColorNode;
+            ColorRate0.Y = (float)(color1.G - color0.G) / ColorNode;
+            ColorRate0.Z = (float)(color1.B - color0.B) / ColorNode;
 
             // ColorNode is reused. It now holds the remaining frame count, which is also the
             // LifeTimer value where Update switches to ColorRate1.
             ColorNode = lifeTime - ColorNode;
 
-            ColorRate1.W = (float)(color2.A - color1.A) / (float)(ColorNode);
-            ColorRate1.X = (float)(color2.R - color1.R) / (float)(ColorNode);
-            ColorRate1.Y = (float)(color2.G - color1.G) / (float)(ColorNode);
-            ColorRate1.Z = (float)(color2.B - color1.B) / (float)(ColorNode);
+            ColorRate1.W = (float)(color2.A - color1.A) / ColorNode;
+            ColorRate1.X = (float)(color2.R - color1.R) / ColorNode;
+            ColorRate1.Y = (float)(color2.G - color1.G) / ColorNode;
+            ColorRate1.Z = (float)(color2.B - color1.B) / ColorNode;
         }
 
         #endregion

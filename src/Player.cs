@@ -108,7 +108,7 @@ namespace ChopperStormV1_5
                 Velocity.Y += helicopter.ThrustMax * (float)Math.Sin(MovementAngle) * InputManager.currentGamePadState[playerIndex].ThumbSticks.Left.Length();
 
                 // Turn helicopter to face direction moving
-                float VelocityAngle = (float)Math.Atan2((double)Velocity.Y, (double)Velocity.X);
+                float VelocityAngle = (float)Math.Atan2(Velocity.Y, Velocity.X);
                 // Right stick steering takes priority; movement only turns the hull when the right
                 // stick is idle.
                 if(InputManager.currentGamePadState[playerIndex].ThumbSticks.Right.Length() == 0)
@@ -208,7 +208,7 @@ namespace ChopperStormV1_5
                         // Angle term scores up to 238.7324 × π ≈ 750 for an enemy dead ahead,
                         // distance term up to 0.5 × 760 = 380 at point blank. An enemy straight
                         // ahead at 380 units scores about 750 + 190 = 940.
-                        float TargetValue = AngleTargetingWeight * (MathHelper.Pi - (float)Math.Abs(AngleDifferenceFromTarget)) + DistanceTargetingWeight * MathHelper.Clamp(MaxTargetingDistance - Distance, 0, MaxTargetingDistance);
+                        float TargetValue = AngleTargetingWeight * (MathHelper.Pi - Math.Abs(AngleDifferenceFromTarget)) + DistanceTargetingWeight * MathHelper.Clamp(MaxTargetingDistance - Distance, 0, MaxTargetingDistance);
                         // BestTargetValue starts at 0 and the comparison is strict, so an enemy
                         // behind the player beyond range (score 0) is never picked. In an
                         // ArcadeStage any positive score counts regardless of distance.

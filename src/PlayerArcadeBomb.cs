@@ -73,8 +73,8 @@ namespace ChopperStormV1_5
                 (int)Math.Floor(Camera.Position.Y - Camera.HalfViewHeight),
                 (int)Math.Ceiling(Camera.ViewWidth + 1),
                 (int)Math.Ceiling(Camera.ViewHeight + 1)),
-                new Color((float)BombTimer / (float)MaxBombTimer, (float)Math.Pow((float)BombTimer / (float)MaxBombTimer, 2),
-                    (float)Math.Pow((float)BombTimer / (float)MaxBombTimer, 3), BombTimer / MaxBombTimer));
+                new Color((float)BombTimer / MaxBombTimer, (float)Math.Pow((float)BombTimer / MaxBombTimer, 2),
+                    (float)Math.Pow((float)BombTimer / MaxBombTimer, 3), BombTimer / MaxBombTimer));
         }
     }
 }

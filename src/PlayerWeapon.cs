@@ -707,14 +707,14 @@ namespace ChopperStormV1_5
                 default:
                     // Every weapon except the two flame types uses this formula, including all
                     // unlisted values. The explicit case labels above it only document that.
-                    return (int)Math.Round((double)(GetPower(weaponType) * 60f / GetReloadTime(weaponType)));
+                    return (int)Math.Round(GetPower(weaponType) * 60f / GetReloadTime(weaponType));
 
                 case PlayerWeapon.WeaponType.FlameThrower:
                 case PlayerWeapon.WeaponType.NapalmStream:
                     // Flame weapons skip the reload formula and use a fixed factor of 750. For
                     // example, the Flame Thrower gives 2.85 x 750 = 2137.5, which Math.Round turns
                     // to the even neighbour 2138.
-                    return (int)Math.Round((double)(GetPower(weaponType) * 750f));
+                    return (int)Math.Round(GetPower(weaponType) * 750f);
             }
         }
 
@@ -724,7 +724,7 @@ namespace ChopperStormV1_5
         /// </summary>
         public static int GetRPS(PlayerWeapon.WeaponType weaponType)
         {
-            return (int)Math.Round((double)(60f / GetReloadTime(weaponType)));
+            return (int)Math.Round(60f / GetReloadTime(weaponType));
         }
 
         public string Name { get { return GetName(weaponType); } }
