@@ -46,8 +46,6 @@ namespace ChopperStormV1_5
 
         public override void Update()
         {
-            // Saved but never read here.
-            Vector2 oldPosition = Position;
             UpdateMovement();
             base.Update();
 
