@@ -98,7 +98,7 @@ namespace ChopperStormV1_5
                 deadEnemyHelicopters.Length + deadPlanes.Length + deadBases.Length + powerUps.Length + playerArcadeBombs.Length + boss1Specials.Length + 
                 boss2Specials.Length + deadBosses.Length + vsPlayers.Length + deadVsPlayers.Length;
 
-            // With the pools as declared, this comes to 1,440 slots.
+            // With the pools as declared, this comes to 1,484 slots.
             gameObjects = new GameObject[length];
 
             // The slot order decides update and draw order: players, player weapons, enemies,

@@ -86,6 +86,7 @@ namespace ChopperStormV1_5
 
         public static void ClearAll()
         {
+            // Resets credits to 0 as well, which also goes through the clamp.
             Credits = 0;
 
             for (int i = 0; i < 4; i++)
@@ -94,7 +95,6 @@ namespace ChopperStormV1_5
                 PlayerHelicopterManager.SquadIncludes[i] = false;
             }
 
-            // Resets credits to 0 as well, which also goes through the clamp.
             playerHelicopters.RemoveRange(0, playerHelicopters.Count);
         }
     }
