@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 namespace ChopperStormV1_5
 {
     /// <summary>
-    /// First boss, with four attacks: machine gun, rocket sweep, missiles and special.
+    /// Second boss, with four attacks: machine gun, rocket sweep, missiles and special.
     /// </summary>
     class Boss1 : Boss
     {
@@ -39,7 +39,7 @@ namespace ChopperStormV1_5
                     // The sweep starts somewhere in the first quarter turn. The flip toggles the
                     // stored multiplier, so the direction carries over between sweeps instead of
                     // being reset.
-                    RocketAngle = Game1.RandomBetween(0, 1.5707964f);
+                    RocketAngle = Game1.RandomBetween(0, MathHelper.PiOver2);
                     if (Game1.random.Next(2) == 0)
                         RocketAngleMultiplier *= -1;
                     ShootRockets();
@@ -125,11 +125,11 @@ namespace ChopperStormV1_5
         {
             // Four missiles at right angles to each other, with a random overall rotation, all
             // homing on the boss's target.
-            float angle = Game1.RandomBetween(0, 6.2831855f);
+            float angle = Game1.RandomBetween(0, MathHelper.TwoPi);
             for (int i = 0; i < 4; i++)
             {
                 // The cast assumes the enemyMissiles pool holds EnemyMissile objects.
-                EnemyMissile missile = (EnemyMissile)GameObjectManager.InitializeGameObject(GameObjectManager.enemyMissiles, Position, angle + i * 1.5707964f, 5);
+                EnemyMissile missile = (EnemyMissile)GameObjectManager.InitializeGameObject(GameObjectManager.enemyMissiles, Position, angle + i * MathHelper.PiOver2, 5);
                 missile.Target = Target;
             }
         }
