@@ -210,7 +210,7 @@ namespace ChopperStormV1_5
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f * lifeTime), 
                 Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f,
                 position, LayerDepth + 0.02f, Vector2.Zero, Vector2.Zero, 0f, Game1.RandomBetween(0f, MathHelper.TwoPi), 0f, 0f, 0f, 0.5f * Vector2.One,
-                0.5f * TemporaryScaleVector / (float)lifeTime);
+                0.5f * TemporaryScaleVector / lifeTime);
 
             // Shrapnel count is ten per unit of scale: 50 pieces for scale 5.
             int NumberOfParticles = (int)(scale * 10f);
@@ -238,10 +238,10 @@ namespace ChopperStormV1_5
             {
                 for (int i = 0; i < NumberOfParticles; i++)
                 {
-                    Color blueSparkColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
+                    Color sparkColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
 
                     ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin,
-                        Game1.random.Next((int)(lifeTime / 2.5f), lifeTime), Game1.ColorWhiteClear, blueSparkColor, Game1.ColorClear,
+                        Game1.random.Next((int)(lifeTime / 2.5f), lifeTime), Game1.ColorWhiteClear, sparkColor, Game1.ColorClear,
                         0.5f, position, LayerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4f, 8f), Game1.RandomBetween(0f, MathHelper.TwoPi)), Vector2.Zero, 0f,
                         new Vector2(Game1.RandomBetween(0.75f, 1f), 0.75f) + Game1.RandomBetween(0.3f, 0.45f) * scale * new Vector2(Game1.RandomBetween(1f, 1.5f), 0.33f), Vector2.Zero);
                 }
@@ -250,10 +250,10 @@ namespace ChopperStormV1_5
             {
                 for (int i = 0; i < NumberOfParticles; i++)
                 {
-                    Color blueSparkColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
+                    Color sparkColor = Game1.ColorBetween(new Color(255, 255, 0, 0), new Color(255, 0, 0, 0));
 
                     ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin,
-                        Game1.random.Next((int)(lifeTime / 2.5f), lifeTime / 2), Game1.ColorWhiteClear, blueSparkColor, Game1.ColorClear,
+                        Game1.random.Next((int)(lifeTime / 2.5f), lifeTime / 2), Game1.ColorWhiteClear, sparkColor, Game1.ColorClear,
                         0.5f, position, LayerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(4f, 8f), Game1.RandomBetween(0f, MathHelper.TwoPi)), Vector2.Zero, 0f,
                         new Vector2(Game1.RandomBetween(0.75f, 1f), 0.75f) + Game1.RandomBetween(0.3f, 0.45f) * scale * new Vector2(Game1.RandomBetween(1f, 1.5f), 0.33f), Vector2.Zero);
                 }
