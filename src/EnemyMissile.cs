@@ -84,9 +84,9 @@ namespace ChopperStormV1_5
         {
             Vector2 scaleVector = new Vector2(scale);
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 0, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0,
-                                              new Vector2(0.3f), scaleVector / (float)lifeTime);
+                                              new Vector2(0.3f), scaleVector / lifeTime);
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 255, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0,
-                                              0.75f * new Vector2(0.3f), 0.75f * scaleVector / (float)lifeTime);
+                                              0.75f * new Vector2(0.3f), 0.75f * scaleVector / lifeTime);
             // Uses lifeTime - 1 both for life and growth divisor, so lifeTime must be above 1 to
             // avoid dividing by zero.
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime - 1, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0,
