@@ -91,21 +91,21 @@ namespace ChopperStormV1_5
 
         public void CreateExplosionEffect(Vector2 position, float scale, int lifeTime)
         {
-            Vector2 Scale = new Vector2(scale);
+            Vector2 scaleVector = new Vector2(scale);
 
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 0, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.3f * Vector2.One, Scale / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 255, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.75f * 0.3f * Vector2.One, 0.75f * Scale / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 0, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.3f * Vector2.One, scaleVector / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime, Game1.ColorWhiteClear, new Color(255, 255, 0, 0), Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.75f * 0.3f * Vector2.One, 0.75f * scaleVector / lifeTime);
             // This flash lives one update less, so its growth rate is divided by lifeTime - 1 to
             // reach the same final size; a lifeTime of 1 would divide by zero.
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime - 1, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.5f * 0.3f * Vector2.One, 0.5f * Scale / (lifeTime - 1));
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.ExplosionFlash, lifeTime - 1, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.66f, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.5f * 0.3f * Vector2.One, 0.5f * scaleVector / (lifeTime - 1));
 
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, lifeTime, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.5f, position, LayerDepth - 0.101f, Vector2.Zero, Vector2.Zero, 0, 0.5f * Scale, Vector2.Zero);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, lifeTime, Game1.ColorWhiteClear, Game1.ColorWhiteClear, Game1.ColorClear, 0.5f, position, LayerDepth - 0.101f, Vector2.Zero, Vector2.Zero, 0, 0.5f * scaleVector, Vector2.Zero);
 
             // Growth rates are divided by lifeTime so each effect ends near a set size whatever
             // the duration; with scale 2 and lifeTime 40 this ring grows 4*2/40 = 0.2 per update.
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime / 2, new Color(64, 64, 64, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.01f * Vector2.One, 4 * Scale / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime, new Color(127, 127, 127, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.3f * Vector2.One, Game1.RandomBetween(1.5f, 1.85f) * new Vector2(Scale.X * Game1.RandomBetween(0.01f, 1), Scale.Y) / lifeTime);
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f*lifeTime), Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f, position, LayerDepth + 0.01f, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.5f * Vector2.One, 0.5f*Scale / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime / 2, new Color(64, 64, 64, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.01f * Vector2.One, 4 * scaleVector / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.RingThick, lifeTime, new Color(127, 127, 127, 0), Game1.ColorClear, position, LayerDepth, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.3f * Vector2.One, Game1.RandomBetween(1.5f, 1.85f) * new Vector2(scaleVector.X * Game1.RandomBetween(0.01f, 1), scaleVector.Y) / lifeTime);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f*lifeTime), Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f, position, LayerDepth + 0.01f, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), 0, 0, 0, 0.5f * Vector2.One, 0.5f*scaleVector / lifeTime);
 
             // Shrapnel count follows the scale: 2 gives 20 pieces, and a scale under 0.1 gives
             // none.
