@@ -312,15 +312,15 @@ namespace ChopperStormV1_5
                 Game1.RandomBetween(1.5f, 1.85f) * new Vector2(totalScale.X * Game1.RandomBetween(0.01f, 1f), totalScale.Y) / lifeTime);
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeBig, (int)(1.5f * lifeTime), Color.DimGray, Color.Gray, Game1.ColorClear, 0.5f, position, layerDepth + 0.02f, Vector2.Zero, Vector2.Zero, 0, Game1.RandomBetween(0, 2 * MathHelper.Pi), 0, 0, 0, new Vector2(0.5f),
                 0.5f * totalScale / lifeTime);
-            int numberOfSparks = (int)(scale * 10);
-            for (int i = 0; i < numberOfSparks; i++)
+            int shrapnelCount = (int)(scale * 10);
+            for (int i = 0; i < shrapnelCount; i++)
             {
                 float grayLevel = Game1.RandomBetween(0.15f, 0.35f);
-                Color sparkColor = new Color(grayLevel, grayLevel, grayLevel, 1f);
+                Color shrapnelColor = new Color(grayLevel, grayLevel, grayLevel, 1f);
                 ParticleManager.ParticleShape shrapnelShape = ParticleManager.particleShapes.Shrapnel1;
                 if (Game1.random.Next(2) == 0)
                     shrapnelShape = ParticleManager.particleShapes.Shrapnel2;
-                ParticleManager.InitializeParticle(shrapnelShape, Game1.random.Next(lifeTime / 2, 20 + lifeTime / 2), Color.Black, sparkColor, Game1.ColorClear, 0.75f, position, layerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(1, 9), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0.05f, Game1.RandomBetween(0, 2 * MathHelper.Pi), MathHelper.ToRadians(Game1.RandomBetween(-7, 7)), 0, 0, new Vector2(Game1.RandomBetween(0.25f, 0.65f), Game1.RandomBetween(0.25f, 0.65f)), Vector2.Zero);
+                ParticleManager.InitializeParticle(shrapnelShape, Game1.random.Next(lifeTime / 2, 20 + lifeTime / 2), Color.Black, shrapnelColor, Game1.ColorClear, 0.75f, position, layerDepth - 0.1f, Game1.AngleToVector(Game1.RandomBetween(1, 9), Game1.RandomBetween(0, 2 * MathHelper.Pi)), Vector2.Zero, 0.05f, Game1.RandomBetween(0, 2 * MathHelper.Pi), MathHelper.ToRadians(Game1.RandomBetween(-7, 7)), 0, 0, new Vector2(Game1.RandomBetween(0.25f, 0.65f), Game1.RandomBetween(0.25f, 0.65f)), Vector2.Zero);
             }
             int numberOfFlames = Game1.random.Next(20, 40);
             // At scale 0.4 or more, flames can live the full lifeTime. Smaller blasts cap them at
