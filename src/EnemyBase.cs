@@ -36,8 +36,7 @@ namespace ChopperStormV1_5
         {
             // Next(6) yields 0 to 5, matching the six enum members in order, so the cast always
             // lands on a defined BaseType.
-            int r = Game1.random.Next(6);
-            SetBaseType((BaseType)r);
+            SetBaseType((BaseType)Game1.random.Next(6));
         }
 
         public void SetBaseType(BaseType type)
