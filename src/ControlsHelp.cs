@@ -42,27 +42,25 @@ namespace ChopperStormV1_5
             base.Draw(spriteBatch);
             if (Highlighted)
             {
-                // deltaX is actually the vertical gap between rows, and deltaY is passed as the
-                // gap between the icon and its label.
-                float deltaX = 70.0f;
-                float deltaY = 96.0f;
+                float rowSpacing = 70.0f;
+                float labelOffset = 96.0f;
                 float fontOffset = 16.0f;
                 Vector2 position = MenuObjectManager.HelpPosition + new Vector2(0, -40);
 
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftThumbstickDown, position, FontManager.MenuPopupFont, "Move", deltaY, fontOffset);
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightThumbstickDown, position + new Vector2(0, deltaX), FontManager.MenuPopupFont, "Aim", deltaY, fontOffset);
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftTrigger, position + new Vector2(0, deltaX * 2), FontManager.MenuPopupFont, "Shoot Primary Weapon", deltaY, fontOffset);
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightTrigger, position + new Vector2(0, deltaX * 3), FontManager.MenuPopupFont, "Shoot Secondary Weapon", deltaY, fontOffset);
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftShoulder, position + new Vector2(0, deltaX * 4), FontManager.MenuPopupFont, "Toggle Secondary Weapon", deltaY, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftThumbstickDown, position, FontManager.MenuPopupFont, "Move", labelOffset, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightThumbstickDown, position + new Vector2(0, rowSpacing), FontManager.MenuPopupFont, "Aim", labelOffset, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftTrigger, position + new Vector2(0, rowSpacing * 2), FontManager.MenuPopupFont, "Shoot Primary Weapon", labelOffset, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightTrigger, position + new Vector2(0, rowSpacing * 3), FontManager.MenuPopupFont, "Shoot Secondary Weapon", labelOffset, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftShoulder, position + new Vector2(0, rowSpacing * 4), FontManager.MenuPopupFont, "Toggle Secondary Weapon", labelOffset, fontOffset);
                 // Right shoulder shares the toggle row, 32 pixels under the left shoulder icon,
                 // with no label of its own.
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightShoulder, position + new Vector2(0, deltaX * 4 + 32));
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.A, position + new Vector2(0, deltaX * 5), FontManager.MenuPopupFont, "Bomb (Arcade Mode)", deltaY, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.RightShoulder, position + new Vector2(0, rowSpacing * 4 + 32));
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.A, position + new Vector2(0, rowSpacing * 5), FontManager.MenuPopupFont, "Bomb (Arcade Mode)", labelOffset, fontOffset);
                 // B, X and Y fill a 2x2 grid with A under the single "Bomb" label.
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.B, position + new Vector2(32, deltaX * 5));
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.X, position + new Vector2(0, deltaX * 5 + 32));
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.Y, position + new Vector2(32, deltaX * 5 + 32));
-                MenuObjectManager.DrawButton(spriteBatch, Buttons.DPadDown, position + new Vector2(0, deltaX * 6), FontManager.MenuPopupFont, "Up: Toggle Auto-Aim", deltaY, fontOffset);
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.B, position + new Vector2(32, rowSpacing * 5));
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.X, position + new Vector2(0, rowSpacing * 5 + 32));
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.Y, position + new Vector2(32, rowSpacing * 5 + 32));
+                MenuObjectManager.DrawButton(spriteBatch, Buttons.DPadDown, position + new Vector2(0, rowSpacing * 6), FontManager.MenuPopupFont, "Up: Toggle Auto-Aim", labelOffset, fontOffset);
             }
         }
     }
