@@ -82,16 +82,14 @@ namespace ChopperStormV1_5
         public override void Draw(SpriteBatch spriteBatch)
         {
             base.Draw(spriteBatch);
-            // This local shadows the Description property. It is only draw text, so the popup's
-            // stored description stays empty.
-            string Description = Price.ToString("N", Game1.numberFormatInfo) + " Credit/Fuel";
-            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, -120), Color.White);
+            string text = Price.ToString("N", Game1.numberFormatInfo) + " Credit/Fuel";
+            spriteBatch.DrawString(Font, text, Position + new Vector2(-0.5f * Font.MeasureString(text).X, -120), Color.White);
 
-            Description = "Credits: " + PlayerHelicopterManager.Credits.ToString("N", Game1.numberFormatInfo);
-            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, -30), Color.White);
+            text = "Credits: " + PlayerHelicopterManager.Credits.ToString("N", Game1.numberFormatInfo);
+            spriteBatch.DrawString(Font, text, Position + new Vector2(-0.5f * Font.MeasureString(text).X, -30), Color.White);
 
-            Description = "Base Fuel: " + ((int)PlayerCarrier.Fuel).ToString() + "/" + (PlayerCarrier.maxFuel).ToString();
-            spriteBatch.DrawString(Font, Description, Position + new Vector2(-0.5f * Font.MeasureString(Description).X, 0), Color.White);
+            text = "Base Fuel: " + ((int)PlayerCarrier.Fuel).ToString() + "/" + (PlayerCarrier.maxFuel).ToString();
+            spriteBatch.DrawString(Font, text, Position + new Vector2(-0.5f * Font.MeasureString(text).X, 0), Color.White);
         }
     }
 }
