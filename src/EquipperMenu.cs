@@ -165,22 +165,22 @@ namespace ChopperStormV1_5
 
         private void Scroll(bool down)
         {
-            bool b = false;
+            bool moved = false;
             // The selection is clamped to 0..Count-1 and never wraps. On an empty list neither
             // branch runs.
             if (down && SelectedWeaponIndex < PlayerWeaponManager.playerWeapons.Count - 1)
             {
                 SelectedWeaponIndex++;
-                b = true;
+                moved = true;
             }
             else if (!down && SelectedWeaponIndex > 0)
             {
                 SelectedWeaponIndex--;
-                b = true;
+                moved = true;
             }
             // The navigate sound plays only when the index really moved, so there is no sound at
             // either end of the list.
-            if (b) SoundManager.PlayMenuNavigate();
+            if (moved) SoundManager.PlayMenuNavigate();
         }
 
         public override void Draw(SpriteBatch spriteBatch)
@@ -284,7 +284,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(font, s, position + new Vector2(945, 0) - new Vector2(font.MeasureString(s).X, 0), Color.White);
         }
 
-        private void DrawHelicopterCard(SpriteBatch spriteBatch, SpriteFont font, Vector2 position, PlayerHelicopter heli, int selectedHeliWeaponIndex)
+        private void DrawHelicopterCard(SpriteBatch spriteBatch, SpriteFont font, Vector2 position, PlayerHelicopter heli, int selectedWeaponIndex)
         {
             // Draw helicopter with blades
             helicopter.DrawHelicopterWithBlades(spriteBatch, position + new Vector2(10, 20), MathHelper.ToRadians(270));
