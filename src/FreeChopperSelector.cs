@@ -273,7 +273,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(0), new Vector2(pos.X + 40, pos.Y), Color.White);
 
             PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, 60), 3 * MathHelper.PiOver2);
-            string text = PlayerHelicopter.GetName(heli).ToString();
+            string text = PlayerHelicopter.GetName(heli);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, 40), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, 70), Color.White);
@@ -317,7 +317,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(pos.X - stringDimensions.X - 42, pos.Y), Color.White);
 
             PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, 60), 3 * MathHelper.PiOver2);
-            string text = PlayerHelicopter.GetName(heli).ToString();
+            string text = PlayerHelicopter.GetName(heli);
             stringDimensions = FontManager.HUDFont.MeasureString(text);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(-stringDimensions.X, 40), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
@@ -363,7 +363,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(pos.X + 40, pos.Y - stringDimensions.Y), Color.White);
 
             PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(200, -90), 3 * MathHelper.PiOver2);
-            string text = PlayerHelicopter.GetName(heli).ToString();
+            string text = PlayerHelicopter.GetName(heli);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, -130), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(0, -100), Color.White);
@@ -405,7 +405,7 @@ namespace ChopperStormV1_5
             spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(pos.X - stringDimensions.X - 42, pos.Y - stringDimensions.Y), Color.White);
 
             PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, pos + new Vector2(-200, -90), 3 * MathHelper.PiOver2);
-            string text = PlayerHelicopter.GetName(heli).ToString();
+            string text = PlayerHelicopter.GetName(heli);
             stringDimensions = FontManager.HUDFont.MeasureString(text);
             spriteBatch.DrawString(FontManager.HUDFont, text, pos + new Vector2(-stringDimensions.X, -130), Color.White);
             text = "Armor: " + PlayerHelicopter.GetArmorMax(heli);
