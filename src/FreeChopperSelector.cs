@@ -180,7 +180,7 @@ namespace ChopperStormV1_5
                 // Each extra player hovering the same cell gets a border inset 2 px further, so
                 // all of them stay visible. With four players the insets are 0, 2, 4 and 6, and
                 // the sizes are 110, 106, 102 and 98.
-                int borderCulling = 0;
+                int borderInset = 0;
                 for (int p = 0; p < 4; p++)
                 {
                     if (PlayerHelicopterManager.SquadIncludes[p] && Hover[p] == i)
@@ -200,12 +200,12 @@ namespace ChopperStormV1_5
                         // and 695. The top row spans y 250 to 360. The bottom row continues from
                         // 360 to 470.
                         Game1.DrawBorder(spriteBatch, Game1.WhitePixel, new Rectangle(
-                        640 - 3 * GridSpacing / 2 + GridSpacing * i + borderCulling,
-                        360 - GridSpacing + borderCulling,
-                        GridSpacing - 2 * borderCulling,
-                        GridSpacing - 2 * borderCulling), 2, borderColor);
+                        640 - 3 * GridSpacing / 2 + GridSpacing * i + borderInset,
+                        360 - GridSpacing + borderInset,
+                        GridSpacing - 2 * borderInset,
+                        GridSpacing - 2 * borderInset), 2, borderColor);
 
-                        borderCulling += 2;
+                        borderInset += 2;
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace ChopperStormV1_5
                 Vector2 position = new Vector2(640 - GridSpacing + GridSpacing * i, 360 + 0.5f * GridSpacing - 7);
                 PlayerHelicopter.DrawHelicopterWithBlades(spriteBatch, heli, 0, position, 3 * MathHelper.PiOver2);
 
-                int borderCulling = 0;
+                int borderInset = 0;
                 for (int p = 0; p < 4; p++)
                 {
                     // Compare against i + 3 because this loop draws the bottom row.
@@ -233,12 +233,12 @@ namespace ChopperStormV1_5
                         }
 
                         Game1.DrawBorder(spriteBatch, Game1.WhitePixel, new Rectangle(
-                        640 - 3 * GridSpacing / 2 + GridSpacing * i + borderCulling,
-                        360 + borderCulling,
-                        GridSpacing - 2 * borderCulling,
-                        GridSpacing - 2 * borderCulling), 2, borderColor);
+                        640 - 3 * GridSpacing / 2 + GridSpacing * i + borderInset,
+                        360 + borderInset,
+                        GridSpacing - 2 * borderInset,
+                        GridSpacing - 2 * borderInset), 2, borderColor);
 
-                        borderCulling += 2;
+                        borderInset += 2;
                     }
                 }
             }
