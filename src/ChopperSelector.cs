@@ -75,21 +75,21 @@ namespace ChopperStormV1_5
                             GameObjectManager.players[playerIndex].Deploy(PlayerHelicopterManager.playerHelicopters[ChopperIndex]);
 
                             //Find next player to select helicopter
-                            int i = 4;
+                            int nextPlayer = 4;
                             // Players choose in index order, so only indices above this one are
                             // searched.
                             for (int j = playerIndex + 1; j < 4; j++)
                             {
                                 if (PlayerHelicopterManager.SquadIncludes[j])
                                 {
-                                    i = j;
+                                    nextPlayer = j;
                                     break;
                                 }
                             }
 
                             // The last squad member has picked, so the campaign map starts with
                             // the squad placed next to the carrier.
-                            if (i == 4) //Start Campaign
+                            if (nextPlayer == 4) //Start Campaign
                             {
                                 MusicManager.Play(MusicManager.Wind, true);
                                 MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.CampaignGame, 0);
@@ -127,7 +127,7 @@ namespace ChopperStormV1_5
                             else //Goto chopper select for next selected player
                             {
                                 // Hands the same selection menu to the next squad player.
-                                MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.LaunchPadChopperSelect, i);
+                                MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.LaunchPadChopperSelect, nextPlayer);
                             }
                         }
                     }
