@@ -45,11 +45,11 @@ namespace ChopperStormV1_5
 
                 // Draw player name.
                 var thisText = "Player Name";
-                var thisVector = FontManager.HUDFont.MeasureString(thisText);
+                var textSize = FontManager.HUDFont.MeasureString(thisText);
                 // Each string is drawn twice, first in black offset by 2 pixels, to give it a drop
                 // shadow.
-                spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - thisVector.X, position.Y + 2f), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 2 - thisVector.X, position.Y), Color.White);
+                spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - textSize.X, position.Y + 2f), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 2 - textSize.X, position.Y), Color.White);
 
                 // Draw status bars.
                 var armorWidth = (int) (0.1f*PlayerHelicopter.GetArmorMax(heliType));
@@ -78,10 +78,10 @@ namespace ChopperStormV1_5
                         case 2: thisText = "18"; sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Bombs2); break;
                     }
 
-                    thisVector = FontManager.HUDFont.MeasureString(thisText);
+                    textSize = FontManager.HUDFont.MeasureString(thisText);
                     spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32*i), sourceRectangle, Color.White);
-                    spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 37 - thisVector.X, position.Y + 72 + 32*i), Color.Black);
-                    spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 39 - thisVector.X, position.Y + 70 + 32*i), Color.White);
+                    spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 37 - textSize.X, position.Y + 72 + 32*i), Color.Black);
+                    spriteBatch.DrawString(FontManager.HUDFont, thisText, new Vector2(position.X - 39 - textSize.X, position.Y + 70 + 32*i), Color.White);
                 }
 
                 // Draw selected weapon border.
