@@ -27,7 +27,7 @@ namespace ChopperStormV1_5
             {
                 if (InputManager.CheckJustPressed(playerIndex, Buttons.RightShoulder))
                 {
-                    if (HighScorePlayerCount < 4)
+                    if (HighScorePlayerCount < PlayerHelicopterManager.MaxSquadSize)
                     {
                         HighScorePlayerCount++;
                         // Scroll resets when the table changes, since each larger table has a
@@ -70,7 +70,7 @@ namespace ChopperStormV1_5
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.RightThumbstickDown, basePosition + new Vector2(560, 0 * MenuObjectManager.MenuSpacing - ScrollAmount));
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftShoulder, basePosition + new Vector2(560, -1.5f * MenuObjectManager.MenuSpacing - ScrollAmount));
                 }
-                if (HighScorePlayerCount < 4)
+                if (HighScorePlayerCount < PlayerHelicopterManager.MaxSquadSize)
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.RightShoulder, basePosition + new Vector2(560, - MenuObjectManager.MenuSpacing - ScrollAmount));
                 string drawString;
                 switch (HighScorePlayerCount)

@@ -34,7 +34,7 @@ namespace ChopperStormV1_5
                 {
                     // Player count stays within 1..4; each change resets the scroll so the new
                     // table starts at its top.
-                    if (HighScorePlayerCount < 4)
+                    if (HighScorePlayerCount < PlayerHelicopterManager.MaxSquadSize)
                     {
                         HighScorePlayerCount++;
                         ScrollAmount = 0;
@@ -86,7 +86,7 @@ namespace ChopperStormV1_5
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.RightThumbstickDown, scorePosition + new Vector2(560, 0 * MenuObjectManager.MenuSpacing - ScrollAmount));
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.LeftShoulder, scorePosition + new Vector2(560, -1.5f * MenuObjectManager.MenuSpacing - ScrollAmount));
                 }
-                if (HighScorePlayerCount < 4)
+                if (HighScorePlayerCount < PlayerHelicopterManager.MaxSquadSize)
                     MenuObjectManager.DrawButton(spriteBatch, Buttons.RightShoulder, scorePosition + new Vector2(560, -1 * MenuObjectManager.MenuSpacing - ScrollAmount));
 
                 switch (HighScorePlayerCount)
