@@ -62,8 +62,7 @@ namespace ChopperStormV1_5
         {
             if (!GoingToMainMenu && !GoingToLoadScreen)
             {
-                // Copies the array, as the existing note says, so the previous states are not
-                // overwritten by the new reading.
+                // The previous states are a copy, so the new reading does not overwrite them.
                 previousGamePadState = currentGamePadState.ToArray(); // Copy data, do not reference
                 currentGamePadState = new GamePadState[]
                 {
