@@ -644,32 +644,34 @@ namespace ChopperStormV1_5
 
         /// <summary>
         /// Converts hue, saturation and value in [0,1] to a colour. The hue is split into six
-        /// sectors, with hoodVal as the position inside the sector. For example, h = 0.5 gives
-        /// sector 3 with hoodVal 0, and so (var1, v, v), which is cyan at full saturation.
+        /// sectors, with sectorFraction as the position inside the sector. In each sector one
+        /// channel is v, one is the lowest value, and the third falls or rises between them. For
+        /// example, h = 0.5 gives sector 3 with sectorFraction 0, and so (lowest, v, v), which is
+        /// cyan at full saturation.
         /// </summary>
         public static Color MakeColorHSV(float h, float s, float v, float a)
         {
             float hueVal = h * 6;
-            float hoodVal = hueVal - (int)Math.Floor(hueVal);
-            float var1 = v * (1 - s);
-            float var2 = v * (1 - hoodVal * s);
-            float var3 = v * (1 - (1 - hoodVal) * s);
+            float sectorFraction = hueVal - (int)Math.Floor(hueVal);
+            float lowest = v * (1 - s);
+            float falling = v * (1 - sectorFraction * s);
+            float rising = v * (1 - (1 - sectorFraction) * s);
 
             switch((int)hueVal)
             {
                 case 0:
-                    return new Color(v, var3, var1, a);
+                    return new Color(v, rising, lowest, a);
                 case 1:
-                    return new Color(var2, v, var1, a);
+                    return new Color(falling, v, lowest, a);
                 case 2:
-                    return new Color(var1, v, var3, a);
+                    return new Color(lowest, v, rising, a);
                 case 3:
-                    return new Color(var1, var2, v, a);
+                    return new Color(lowest, falling, v, a);
                 case 4:
-                    return new Color(var3, var1, v, a);
+                    return new Color(rising, lowest, v, a);
                 // Sector 5, and any hue that lands at 6 or beyond, is handled here.
                 default:
-                    return new Color(v, var1, var2, a);
+                    return new Color(v, lowest, falling, a);
             }
         }
         
