@@ -145,7 +145,7 @@ namespace ChopperStormV1_5
             LoadViewports();
 
             // Created for its display and not stored here.
-            FramerateCounter FPSCounter = new FramerateCounter(new Vector2(1280 - 20, 720 - 30), FontManager.HUDFont);
+            new FramerateCounter(new Vector2(1280 - 20, 720 - 30), FontManager.HUDFont);
 
             // The game always starts on the logo menu, not in a stage.
             MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.Logo, 0);
@@ -166,16 +166,15 @@ namespace ChopperStormV1_5
         /// </summary>
         public Texture2D CreateStaticMap(int width, float r, float g, float b, float a, float rScaling, float gScaling, float bScaling, float aScaling, float min, float max)
         {
-            Random random = new Random();
             Color[] Colors = new Color[width * width];
             for (int i = 0; i < width; i++)
             {
                 for (int j = 0; j < width; j++)
                 {
-                    float tempColor = MathHelper.Clamp( RandomBetween(min, max), 0f, 1f);
+                    float level = MathHelper.Clamp( RandomBetween(min, max), 0f, 1f);
                     // i is the column and j is the row, which gives the row-major order SetData
                     // expects.
-                    Colors[i + j * width] = new Color( r * ((tempColor - 1f) * rScaling + 1f), g * ((tempColor - 1f) * gScaling + 1f), b * ((tempColor - 1f) * bScaling + 1f), a * ((tempColor - 1f) * aScaling + 1f));
+                    Colors[i + j * width] = new Color( r * ((level - 1f) * rScaling + 1f), g * ((level - 1f) * gScaling + 1f), b * ((level - 1f) * bScaling + 1f), a * ((level - 1f) * aScaling + 1f));
                 }
             }
             Texture2D newTexture = new Texture2D(GraphicsDevice, width, width);
@@ -187,7 +186,6 @@ namespace ChopperStormV1_5
         //creates noise based on a certain spread for the two given colors
         public Texture2D CreateStaticMap(int width, Color c0, Color c1, int c0ProbQuotient)
         {
-            Random localRandom = new Random();
             Color[] Colors = new Color[width * width];
             for (int i = 0; i < width; i++)
             {
@@ -253,7 +251,6 @@ namespace ChopperStormV1_5
                         // the select sound plays and the "go" display is shown for 60 frames.
                         if (StageCountDown > 0)
                         {
-                            int temp = StageCountDown;
                             StageCountDown--;
                             if (StageCountDown == 0)
                             {
@@ -1195,9 +1192,9 @@ namespace ChopperStormV1_5
                 factor /= 10;
             }
 
-            float tempSpacing = spriteFont.MeasureString(StringDigits[0]).X;
+            float digitWidth = spriteFont.MeasureString(StringDigits[0]).X;
 
-            return new Vector2(numberOfDigits * tempSpacing, spriteFont.MeasureString(StringDigits[0]).Y);
+            return new Vector2(numberOfDigits * digitWidth, spriteFont.MeasureString(StringDigits[0]).Y);
         }
 
         #endregion
