@@ -297,10 +297,10 @@ namespace ChopperStormV1_5
             Vector2 size = FontManager.HUDFont.MeasureString(text);
             Vector2 position;
             // Picks the vertical anchor from the HUD aspect settings. Below an aspect ratio of 1.4
-            // with IsWideScreen set, the text sits 45 pixels higher.
+            // with IsNarrowScreen set, the text sits 45 pixels higher.
             if (HUDManager.AspectRatio < 1.4f)
             {
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     position = new Vector2(640.0f - 0.5f * size.X, 665.0f - size.Y);
                 else
                     position = new Vector2(640.0f - 0.5f * size.X, 710.0f - size.Y);

@@ -349,7 +349,7 @@ namespace ChopperStormV1_5
         {
             float distance = Game1.GetDistance(Position, Camera.Position);
             bool wideArcadeView;
-            if (HUDManager.AspectRatio < 1.4f && HUDManager .IsWideScreen)
+            if (HUDManager.AspectRatio < 1.4f && HUDManager.IsNarrowScreen)
                 wideArcadeView = true;
             else
                 wideArcadeView = false;
@@ -361,7 +361,7 @@ namespace ChopperStormV1_5
                 {
                     float angleToThis = Game1.VectorToAngle(Position - Camera.Position);
                     float offset;
-                    if (HUDManager.AspectRatio < 1.4f && HUDManager.IsWideScreen)
+                    if (HUDManager.AspectRatio < 1.4f && HUDManager.IsNarrowScreen)
                         offset = 150;
                     else
                         offset = 200;

@@ -258,7 +258,7 @@ namespace ChopperStormV1_5
             if (HUDManager.AspectRatio < 1.4f)
             {
                 //If wiiide
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     pos = new Vector2(106, 65);
                 else
                     pos = new Vector2(106, 20);
@@ -301,7 +301,7 @@ namespace ChopperStormV1_5
             if (HUDManager.AspectRatio < 1.4f)
             {
                 //If wiiide
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     pos = new Vector2(1174, 65);
                 else
                     pos = new Vector2(1174, 20);
@@ -347,7 +347,7 @@ namespace ChopperStormV1_5
             if (HUDManager.AspectRatio < 1.4f)
             {
                 //If wiiide
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     pos = new Vector2(106, 655);
                 else
                     pos = new Vector2(106, 700);
@@ -391,7 +391,7 @@ namespace ChopperStormV1_5
             if (HUDManager.AspectRatio < 1.4f)
             {
                 //If wiiide
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     pos = new Vector2(1174, 655);
                 else
                     pos = new Vector2(1174, 700);

@@ -27,7 +27,10 @@ namespace ChopperStormV1_5
 
         //Aspect states
         public static float AspectRatio;
-        public static bool IsWideScreen;
+        /// <summary>
+        /// Set when the display adapter is not in widescreen mode.
+        /// </summary>
+        public static bool IsNarrowScreen;
 
         //Fuel Light
         static int FuelLightTimer = 60;
@@ -45,7 +48,7 @@ namespace ChopperStormV1_5
         {
             ThisGame = thisGame;
             AspectRatio = ThisGame.GraphicsDevice.DisplayMode.AspectRatio;
-            IsWideScreen = !(ThisGame.GraphicsDevice.Adapter.IsWideScreen);
+            IsNarrowScreen = !(ThisGame.GraphicsDevice.Adapter.IsWideScreen);
         }
 
         public static void Load(ContentManager content)
@@ -183,11 +186,11 @@ namespace ChopperStormV1_5
         private void DrawCarrierCard(SpriteBatch spriteBatch)
         {
             Vector2 position;
-            // An aspect ratio under 1.4 is treated as a narrow screen. Within that, IsWideScreen
+            // An aspect ratio under 1.4 is treated as a narrow screen. Within that, IsNarrowScreen
             // moves the element down 45 px. On a wide aspect the fixed position is used.
             if (AspectRatio < 1.4f)
             {
-                if (IsWideScreen)
+                if (IsNarrowScreen)
                     position = new Vector2(540, 585);
                 else
                     position = new Vector2(540, 630);
@@ -315,10 +318,10 @@ namespace ChopperStormV1_5
             Vector2 creditSize = FontManager.HUDFont.MeasureString(creditString);
             Vector2 position;
             // Same layout rule as the cards: the banner drops from y 10 to 55 only when the aspect
-            // is below 1.4 and IsWideScreen is set.
+            // is below 1.4 and IsNarrowScreen is set.
             if (AspectRatio < 1.4f)
             {
-                if (IsWideScreen)
+                if (IsNarrowScreen)
                     position = new Vector2(640 - 0.5f * creditSize.X, 55);
                 else
                     position = new Vector2(640 - 0.5f * creditSize.X, 10);
@@ -351,7 +354,7 @@ namespace ChopperStormV1_5
                 // compared with 30 and 1250 on wide screens.
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 65);
                     else
                         position = new Vector2(106, 20);
@@ -472,7 +475,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 65);
                     else
                         position = new Vector2(1174, 20);
@@ -589,7 +592,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 655);
                     else
                         position = new Vector2(106, 700);
@@ -706,7 +709,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 655);
                     else
                         position = new Vector2(1174, 700);
@@ -826,7 +829,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 65);
                     else
                         position = new Vector2(106, 20);
@@ -958,7 +961,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 65);
                     else
                         position = new Vector2(1174, 20);
@@ -1083,7 +1086,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 655);
                     else
                         position = new Vector2(106, 700);
@@ -1206,7 +1209,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 655);
                     else
                         position = new Vector2(1174, 700);

@@ -242,7 +242,7 @@ namespace ChopperStormV1_5
             // instead of 710, clear of other HUD items.
             if (HUDManager.AspectRatio < 1.4f)
             {
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     statementLocation = new Vector2(640f - 0.5f * statementSize.X, 665 - statementSize.Y);
                 else
                     statementLocation = new Vector2(640f - 0.5f * statementSize.X, 710f - statementSize.Y);

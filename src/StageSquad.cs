@@ -113,7 +113,7 @@ namespace ChopperStormV1_5
             Vector2 position;
             if (HUDManager.AspectRatio < 1.4f)
             {
-                if (HUDManager.IsWideScreen)
+                if (HUDManager.IsNarrowScreen)
                     position = new Vector2(640f - 0.5f * size.X, 665 - size.Y);
                 else position = new Vector2(640f - 0.5f * size.X, 710 - size.Y);
             }
