@@ -450,7 +450,7 @@ namespace ChopperStormV1_5
                     // is drawn at zero ammo.
                     if (player0.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player0.SpecialWeaponAmmo.ToString();
+                        string ammoText = player0.SpecialWeaponAmmo.ToString();
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player0.SpecialIsRockets)
@@ -459,8 +459,8 @@ namespace ChopperStormV1_5
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y + 92), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y + 90), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 92), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 90), Color.White);
                     }
                 }
                 else
@@ -487,9 +487,9 @@ namespace ChopperStormV1_5
                 PlayerVS player1 = GameObjectManager.vsPlayers[1];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(1), new Rectangle((int)position.X - 32, (int)position.Y - 4, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - textSize.X, position.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - textSize.X, position.Y), Color.White);
 
                 if (VsStage.Lives[1] > 0 || player1.Armor > 0)
                 {
@@ -561,8 +561,8 @@ namespace ChopperStormV1_5
 
                     if (player1.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player1.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player1.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player1.SpecialIsRockets)
@@ -571,16 +571,16 @@ namespace ChopperStormV1_5
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y + 92), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y + 90), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 92), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 90), Color.White);
                     }
                 }
                 else
                 {
                     // The name's measurement is reused here to right-align DEFEATED against the
                     // anchor.
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-weaponSymbolSize.X, 35), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-textSize.X, 35), Color.Red);
                 }
             }
         }
@@ -604,9 +604,9 @@ namespace ChopperStormV1_5
                 PlayerVS player2 = GameObjectManager.vsPlayers[2];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(2), new Rectangle((int)position.X, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - textSize.Y), Color.White);
 
                 if (VsStage.Lives[2] > 0 || player2.Armor > 0)
                 {
@@ -678,8 +678,8 @@ namespace ChopperStormV1_5
 
                     if (player2.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player2.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player2.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player2.SpecialIsRockets)
@@ -688,16 +688,16 @@ namespace ChopperStormV1_5
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 35, position.Y - 90 - weaponSymbolSize.Y), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y - 92 - weaponSymbolSize.Y), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 35, position.Y - 90 - textSize.Y), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 92 - textSize.Y), Color.White);
                     }
                 }
                 else
                 {
                     // DEFEATED is lifted by its own height so that it sits above the bottom
                     // anchor.
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(0, -35 - weaponSymbolSize.Y), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(0, -35 - textSize.Y), Color.Red);
                 }
             }
         }
@@ -721,9 +721,9 @@ namespace ChopperStormV1_5
                 PlayerVS player3 = GameObjectManager.vsPlayers[3];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(3), new Rectangle((int)position.X - 32, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - textSize.X, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - textSize.X, position.Y - textSize.Y), Color.White);
 
                 if (VsStage.Lives[3] > 0 || player3.Armor > 0)
                 {
@@ -795,8 +795,8 @@ namespace ChopperStormV1_5
 
                     if (player3.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player3.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player3.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player3.SpecialIsRockets)
@@ -805,14 +805,14 @@ namespace ChopperStormV1_5
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y - 90 - weaponSymbolSize.Y), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y - 92 - weaponSymbolSize.Y), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 90 - textSize.Y), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 92 - textSize.Y), Color.White);
                     }
                 }
                 else
                 {
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-weaponSymbolSize.X, -35 - weaponSymbolSize.Y), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-textSize.X, -35 - textSize.Y), Color.Red);
                 }
             }
         }
@@ -907,16 +907,16 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         // A nuke shows N/A instead of its ammo everywhere except map stages and
                         // StageBases stages.
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
+                            ammoText = "N/A";
                         // Weapon slots stack 32 px apart below the bars, with each ammo count
                         // drawn 37 px to the right of its symbol.
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y + 72 + 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y + 70 + 32 * i), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 72 + 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 70 + 32 * i), Color.White);
                     }
                 }
 
@@ -972,9 +972,9 @@ namespace ChopperStormV1_5
                 // Right-hand cards use position as their right edge. The picture, name, bars and
                 // weapon rows are all offset leftward by their own measured widths.
                 spriteBatch.Draw(InputManager.GetPlayerPicture(1), new Rectangle((int)position.X - 32, (int)position.Y - 4, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - textSize.X, position.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - textSize.X, position.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1042,13 +1042,13 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                            ammoText = "N/A";
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y + 72 + 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y + 70 + 32 * i), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 72 + 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 70 + 32 * i), Color.White);
                     }
                 }
 
@@ -1097,9 +1097,9 @@ namespace ChopperStormV1_5
                 // Bottom cards use position as their bottom edge and build upward. The picture is
                 // raised 28 px and the name is raised by its own measured height.
                 spriteBatch.Draw(InputManager.GetPlayerPicture(2), new Rectangle((int)position.X, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - textSize.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1165,14 +1165,14 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
+                            ammoText = "N/A";
                         // Weapon rows on bottom cards stack upward from 102 px above the anchor,
                         // going 32 px higher per slot.
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y - 100 - 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y - 102 - 32 * i), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y - 100 - 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 102 - 32 * i), Color.White);
                     }
                 }
 
@@ -1218,9 +1218,9 @@ namespace ChopperStormV1_5
                     position = new Vector2(1250, 700);
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(3), new Rectangle((int)position.X - 32, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - textSize.X, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - textSize.X, position.Y - textSize.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1286,13 +1286,13 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                            ammoText = "N/A";
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y - 100 - 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y - 102 - 32 * i), Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 100 - 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 102 - 32 * i), Color.White);
                     }
                 }
 
