@@ -458,7 +458,7 @@ namespace ChopperStormV1_5
                         else if (player0.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 90), sourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 92), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 90), Color.White);
                     }
@@ -570,7 +570,7 @@ namespace ChopperStormV1_5
                         else if (player1.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 90), sourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 92), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 90), Color.White);
                     }
@@ -687,7 +687,7 @@ namespace ChopperStormV1_5
                         else if (player2.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 122), sourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 35, position.Y - 90 - textSize.Y), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 92 - textSize.Y), Color.White);
                     }
@@ -804,7 +804,7 @@ namespace ChopperStormV1_5
                         else if (player3.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 122), sourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 90 - textSize.Y), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 92 - textSize.Y), Color.White);
                     }
@@ -914,7 +914,7 @@ namespace ChopperStormV1_5
                             ammoText = "N/A";
                         // Weapon slots stack 32 px apart below the bars, with each ammo count
                         // drawn 37 px to the right of its symbol.
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 70 + 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 72 + 32 * i), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 70 + 32 * i), Color.White);
                     }
@@ -1046,7 +1046,7 @@ namespace ChopperStormV1_5
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
                             ammoText = "N/A";
                         textSize = FontManager.HUDFont.MeasureString(ammoText);
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 72 + 32 * i), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 70 + 32 * i), Color.White);
                     }
@@ -1170,7 +1170,7 @@ namespace ChopperStormV1_5
                             ammoText = "N/A";
                         // Weapon rows on bottom cards stack upward from 102 px above the anchor,
                         // going 32 px higher per slot.
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 102 - 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y - 100 - 32 * i), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 102 - 32 * i), Color.White);
                     }
@@ -1290,7 +1290,7 @@ namespace ChopperStormV1_5
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
                             ammoText = "N/A";
                         textSize = FontManager.HUDFont.MeasureString(ammoText);
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 102 - 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 100 - 32 * i), Color.Black);
                         spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 102 - 32 * i), Color.White);
                     }
