@@ -1256,8 +1256,8 @@ namespace ChopperStormV1_5
                 }
                 else
                 {
-                    lightColor = Color.DarkGreen;
-                    darkColor = Color.Lime;
+                    darkColor = Color.DarkGreen;
+                    lightColor = Color.Lime;
                 }
 
                 DrawStatusBar(
@@ -1271,7 +1271,7 @@ namespace ChopperStormV1_5
                     fuelWidth,
                     15,
                     StatusBarSprite,
-                    darkColor,
+                    lightColor,
                     Game1.WhitePixel,
                     Color.Black,
                     1,
@@ -1279,7 +1279,7 @@ namespace ChopperStormV1_5
                     Color.White,
                     0,
                     StatusBarSprite,
-                    lightColor,
+                    darkColor,
                     true);
 
                 for (int i = 0; i < 3; i++)
