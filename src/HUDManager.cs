@@ -1332,7 +1332,7 @@ namespace ChopperStormV1_5
             // maxValue must be nonzero. The percentage is not clamped, so it should be kept
             // between 0 and 1 by the callers. Every width below is the inner width (w minus both
             // borders) times this percentage, truncated to int.
-            float percentage = (float)value / (float)maxValue;
+            float percentage = value / maxValue;
 
             if (borderThickness > 0)
             {
@@ -1365,32 +1365,32 @@ namespace ChopperStormV1_5
                     {
                         //Background bar
                         if (backgroundFlipped)
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
                         else
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Rectangle(x + borderThickness, y + borderThickness, (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
+                        spriteBatch.Draw(tex, new Rectangle(x + borderThickness, y + borderThickness, (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
 
                         // The marker is skipped when the bar is empty or full, so it never sits on
                         // the border.
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
-                            spriteBatch.Draw(barTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage - (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
+                            spriteBatch.Draw(barTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage - (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
                     }
                     break;
                 case 2:
                     {
                         //Background bar
                         if (backgroundFlipped)
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
                         else
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Rectangle(x + w - borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
+                        spriteBatch.Draw(tex, new Rectangle(x + w - borderThickness - (int)((w - 2 * borderThickness) * percentage), y + borderThickness, (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
 
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
-                            spriteBatch.Draw(barTex, new Rectangle(x + w - borderThickness - (int)((float)(w - 2 * borderThickness) * percentage + (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
+                            spriteBatch.Draw(barTex, new Rectangle(x + w - borderThickness - (int)((w - 2 * borderThickness) * percentage + (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
                     }
                     break;
                 case 3:
@@ -1406,10 +1406,10 @@ namespace ChopperStormV1_5
                         // 4.71238899 radians is 3π/2, a 270° turn, so the texture's width lies
                         // along the bar's height. The scale divides by the texture size so the
                         // drawn result matches the unfilled height and the inner width.
-                        spriteBatch.Draw(backTex, new Vector2(x + borderThickness, y + borderThickness + (float)(h - 2 * borderThickness) * (1 - percentage)), null, backC, 4.71238899f, Vector2.Zero, new Vector2((float)(h - 2 * borderThickness) * (1 - percentage) / (float)backTex.Width, (float)(w - 2 * borderThickness) / (float)backTex.Height), backEffect, 0f);
+                        spriteBatch.Draw(backTex, new Vector2(x + borderThickness, y + borderThickness + (h - 2 * borderThickness) * (1 - percentage)), null, backC, 4.71238899f, Vector2.Zero, new Vector2((h - 2 * borderThickness) * (1 - percentage) / backTex.Width, (float)(w - 2 * borderThickness) / backTex.Height), backEffect, 0f);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Vector2(x + borderThickness, y + borderThickness + h - 2 * borderThickness), null, c, 4.71238899f, Vector2.Zero, new Vector2((float)(h - 2 * borderThickness) * percentage / (float)tex.Width, (float)(w - 2 * borderThickness) / (float)tex.Height), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(tex, new Vector2(x + borderThickness, y + borderThickness + h - 2 * borderThickness), null, c, 4.71238899f, Vector2.Zero, new Vector2((h - 2 * borderThickness) * percentage / tex.Width, (float)(w - 2 * borderThickness) / tex.Height), SpriteEffects.None, 0f);
 
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
                             spriteBatch.Draw(barTex, new Rectangle(x + borderThickness, y + borderThickness + (int)((h - 2 * borderThickness) * (1 - percentage) - (barThickness / 2)), w - 2 * borderThickness, barThickness), barC);
