@@ -75,9 +75,9 @@ namespace ChopperStormV1_5
                     otherPlayerWithThisIndex = i; 
             }
 
-            PlayerIndex newTemp = playerIndex[playerToSet];
+            PlayerIndex previousIndex = playerIndex[playerToSet];
             playerIndex[playerToSet] = playerIndex[valueToSetItTo];
-            playerIndex[otherPlayerWithThisIndex] = newTemp;
+            playerIndex[otherPlayerWithThisIndex] = previousIndex;
 
             // Both states are read from the new mapping so a button held on the new controller
             // does not count as just pressed.
