@@ -192,8 +192,8 @@ namespace ChopperStormV1_5
             // upward 120 pixels apart.
             for (int j = awardNotificationQueue.Count - 1; j >= 0; j--)
             {
-                Vector2 notPos = (new Vector2(460, 600 - 120 * i));
-                DrawAwardNotification(spriteBatch, notPos, awardNotificationQueue.ElementAt(j));
+                Vector2 notificationPosition = new Vector2(460, 600 - 120 * i);
+                DrawAwardNotification(spriteBatch, notificationPosition, awardNotificationQueue.ElementAt(j));
                 i++;
             }
         }
