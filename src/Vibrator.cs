@@ -55,17 +55,17 @@ namespace ChopperStormV1_5
                 for (int j = 0; j < vibrations.Length; j++)
                 {
                     float totalIntensity = vibrations[j].IntensityHigh + vibrations[j].IntensityLow;
-                    float total = vibrations[index].IntensityHigh + vibrations[index].IntensityLow;
+                    float weakestIntensity = vibrations[index].IntensityHigh + vibrations[index].IntensityLow;
 
-                    if (totalIntensity < total)
+                    if (totalIntensity < weakestIntensity)
                         index = j;
-                    else if (totalIntensity == total)
+                    else if (totalIntensity == weakestIntensity)
                     {
                         float totalRate = vibrations[j].IntensityRateHigh + vibrations[j].IntensityRateLow;
-                        float rateTotal = vibrations[index].IntensityRateHigh + vibrations[index].IntensityRateLow;
-                        if (totalRate < rateTotal)
+                        float weakestRate = vibrations[index].IntensityRateHigh + vibrations[index].IntensityRateLow;
+                        if (totalRate < weakestRate)
                             index = j;
-                        else if (totalRate == rateTotal)
+                        else if (totalRate == weakestRate)
                         {
                             if (vibrations[j].LifeTime < vibrations[index].LifeTime)
                                 index = j;
