@@ -488,7 +488,7 @@ namespace ChopperStormV1_5
         // warning message box closed
         static void ConfirmGenericWarning(IAsyncResult result)
         {
-            int? chosenOption = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
 
             // Clearing the flag here stops Update from showing the same warning again once the box
             // closes.
@@ -874,10 +874,10 @@ namespace ChopperStormV1_5
                 GlowAngle = MathHelper.WrapAngle(GlowAngle);
                 // Brightness runs from .667 - .333 = .334 up to 1.0. With 8 degrees added per
                 // draw, one full pulse takes 360 / 8 = 45 draws.
-                float GlowAngleCurrent = .667f + .333f * (float)Math.Sin(GlowAngle);
+                float glowBrightness = .667f + .333f * (float)Math.Sin(GlowAngle);
                 // The icon is drawn centred on its point 28,28 at 1180,620 in the 1280x720 layout.
                 // The tint is grey with full alpha, so it dims rather than fades.
-                spriteBatch.Draw(GameObjectManager.AutoSaveIcon, new Vector2(1180, 620), null, new Color(GlowAngleCurrent, GlowAngleCurrent, GlowAngleCurrent, 1), 0, new Vector2(28), 1, 0, 0);
+                spriteBatch.Draw(GameObjectManager.AutoSaveIcon, new Vector2(1180, 620), null, new Color(glowBrightness, glowBrightness, glowBrightness, 1), 0, new Vector2(28), 1, 0, 0);
             }
         }
     }
