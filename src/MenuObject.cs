@@ -368,7 +368,7 @@ namespace ChopperStormV1_5
         {
             Name = "Music";
             Description = "Adjust Music Volume";
-            ValueString = ((float)SaveManager.savedGameData.MusicVolume * (float)10).ToString();                
+            ValueString = (SaveManager.savedGameData.MusicVolume * 10).ToString();                
         }
 
         public override void Initialize(int playerIndex)
@@ -376,7 +376,7 @@ namespace ChopperStormV1_5
             base.Initialize(playerIndex);
             // ValueString is refreshed on every activation because the saved volume can change
             // after the item was built.
-            ValueString = ((float)SaveManager.savedGameData.MusicVolume * (float)10).ToString();
+            ValueString = (SaveManager.savedGameData.MusicVolume * 10).ToString();
         }
 
         public override void Select1()
@@ -390,10 +390,10 @@ namespace ChopperStormV1_5
                 // Rounding to tenths removes float drift from repeated 0.1 steps, so the volume
                 // lands on exact tenths and ValueString shows whole numbers 0 to 10 instead of
                 // values like 2.9999998.
-                SaveManager.savedGameData.MusicVolume = (float)(Math.Round((double)(SaveManager.savedGameData.MusicVolume * (float)10)) * (float).1);
+                SaveManager.savedGameData.MusicVolume = (float)(Math.Round(SaveManager.savedGameData.MusicVolume * 10) * .1f);
                 if (SaveManager.savedGameData.MusicVolume > 1f)
                     SaveManager.savedGameData.MusicVolume = 1f;
-                ValueString = ((float)SaveManager.savedGameData.MusicVolume * (float)10).ToString();
+                ValueString = (SaveManager.savedGameData.MusicVolume * 10).ToString();
                 MediaPlayer.Volume = SaveManager.savedGameData.MusicVolume;
             }
         }
@@ -406,10 +406,10 @@ namespace ChopperStormV1_5
             {
                 base.Select2();
                 SaveManager.savedGameData.MusicVolume = SaveManager.savedGameData.MusicVolume - 0.1f;
-                SaveManager.savedGameData.MusicVolume = (float)(Math.Round((double)(SaveManager.savedGameData.MusicVolume * (float)10)) * (float).1);
+                SaveManager.savedGameData.MusicVolume = (float)(Math.Round(SaveManager.savedGameData.MusicVolume * 10) * .1f);
                 if (SaveManager.savedGameData.MusicVolume < 0f)
                     SaveManager.savedGameData.MusicVolume = 0f;
-                ValueString = ((float)SaveManager.savedGameData.MusicVolume * (float)10).ToString();
+                ValueString = (SaveManager.savedGameData.MusicVolume * 10).ToString();
                 MediaPlayer.Volume = SaveManager.savedGameData.MusicVolume;
             }
         }        
