@@ -11,14 +11,11 @@ using System.Globalization;
 namespace ChopperStormV1_5
 {
     /// <summary>
-    /// This is the main type for your game
+    /// Draws the stage, map, menus and HUD each frame and holds the shared math, colour and
+    /// number-drawing helpers used across the game.
     /// </summary>
     public class Game1 : Microsoft.Xna.Framework.Game
     {
-        /// <summary>
-        /// Draws the stage, map, menus and HUD each frame and holds the shared math, colour and
-        /// number-drawing helpers used across the game.
-        /// </summary>
         GraphicsDeviceManager graphics;
         GamerServicesComponent gamerServices;
         SpriteBatch spriteBatch;
