@@ -39,8 +39,8 @@ namespace ChopperStormV1_5
         static bool NextSongLooping;
 
         /// <summary>
-        /// A delayed song change. When ChangeSongTimer reaches zero, NextSong starts. Nothing shown
-        /// here ever sets the timer, so this branch never runs in the code shown.
+        /// A delayed song change. When ChangeSongTimer reaches zero, NextSong starts. Nothing sets
+        /// the timer, so this branch never runs.
         /// </summary>
         public static void Update()
         {
