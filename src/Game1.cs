@@ -11,14 +11,11 @@ using System.Globalization;
 namespace ChopperStormV1_5
 {
     /// <summary>
-    /// This is the main type for your game
+    /// Draws the stage, map, menus and HUD each frame and holds the shared math, colour and
+    /// number-drawing helpers used across the game.
     /// </summary>
     public class Game1 : Microsoft.Xna.Framework.Game
     {
-        /// <summary>
-        /// Draws the stage, map, menus and HUD each frame and holds the shared math, colour and
-        /// number-drawing helpers used across the game.
-        /// </summary>
         GraphicsDeviceManager graphics;
         GamerServicesComponent gamerServices;
         SpriteBatch spriteBatch;
@@ -145,7 +142,7 @@ namespace ChopperStormV1_5
             LoadViewports();
 
             // Created for its display and not stored here.
-            FramerateCounter FPSCounter = new FramerateCounter(new Vector2(1280 - 20, 720 - 30), FontManager.HUDFont);
+            new FramerateCounter(new Vector2(1280 - 20, 720 - 30), FontManager.HUDFont);
 
             // The game always starts on the logo menu, not in a stage.
             MenuObjectManager.GotoMenu(MenuObjectManager.MenuState.Logo, 0);
@@ -166,16 +163,15 @@ namespace ChopperStormV1_5
         /// </summary>
         public Texture2D CreateStaticMap(int width, float r, float g, float b, float a, float rScaling, float gScaling, float bScaling, float aScaling, float min, float max)
         {
-            Random random = new Random();
             Color[] Colors = new Color[width * width];
             for (int i = 0; i < width; i++)
             {
                 for (int j = 0; j < width; j++)
                 {
-                    float tempColor = MathHelper.Clamp( RandomBetween(min, max), 0f, 1f);
+                    float level = MathHelper.Clamp( RandomBetween(min, max), 0f, 1f);
                     // i is the column and j is the row, which gives the row-major order SetData
                     // expects.
-                    Colors[i + j * width] = new Color( r * ((tempColor - 1f) * rScaling + 1f), g * ((tempColor - 1f) * gScaling + 1f), b * ((tempColor - 1f) * bScaling + 1f), a * ((tempColor - 1f) * aScaling + 1f));
+                    Colors[i + j * width] = new Color( r * ((level - 1f) * rScaling + 1f), g * ((level - 1f) * gScaling + 1f), b * ((level - 1f) * bScaling + 1f), a * ((level - 1f) * aScaling + 1f));
                 }
             }
             Texture2D newTexture = new Texture2D(GraphicsDevice, width, width);
@@ -187,7 +183,6 @@ namespace ChopperStormV1_5
         //creates noise based on a certain spread for the two given colors
         public Texture2D CreateStaticMap(int width, Color c0, Color c1, int c0ProbQuotient)
         {
-            Random localRandom = new Random();
             Color[] Colors = new Color[width * width];
             for (int i = 0; i < width; i++)
             {
@@ -253,7 +248,6 @@ namespace ChopperStormV1_5
                         // the select sound plays and the "go" display is shown for 60 frames.
                         if (StageCountDown > 0)
                         {
-                            int temp = StageCountDown;
                             StageCountDown--;
                             if (StageCountDown == 0)
                             {
@@ -644,32 +638,34 @@ namespace ChopperStormV1_5
 
         /// <summary>
         /// Converts hue, saturation and value in [0,1] to a colour. The hue is split into six
-        /// sectors, with hoodVal as the position inside the sector. For example, h = 0.5 gives
-        /// sector 3 with hoodVal 0, and so (var1, v, v), which is cyan at full saturation.
+        /// sectors, with sectorFraction as the position inside the sector. In each sector one
+        /// channel is v, one is the lowest value, and the third falls or rises between them. For
+        /// example, h = 0.5 gives sector 3 with sectorFraction 0, and so (lowest, v, v), which is
+        /// cyan at full saturation.
         /// </summary>
         public static Color MakeColorHSV(float h, float s, float v, float a)
         {
             float hueVal = h * 6;
-            float hoodVal = hueVal - (int)Math.Floor(hueVal);
-            float var1 = v * (1 - s);
-            float var2 = v * (1 - hoodVal * s);
-            float var3 = v * (1 - (1 - hoodVal) * s);
+            float sectorFraction = hueVal - (int)Math.Floor(hueVal);
+            float lowest = v * (1 - s);
+            float falling = v * (1 - sectorFraction * s);
+            float rising = v * (1 - (1 - sectorFraction) * s);
 
             switch((int)hueVal)
             {
                 case 0:
-                    return new Color(v, var3, var1, a);
+                    return new Color(v, rising, lowest, a);
                 case 1:
-                    return new Color(var2, v, var1, a);
+                    return new Color(falling, v, lowest, a);
                 case 2:
-                    return new Color(var1, v, var3, a);
+                    return new Color(lowest, v, rising, a);
                 case 3:
-                    return new Color(var1, var2, v, a);
+                    return new Color(lowest, falling, v, a);
                 case 4:
-                    return new Color(var3, var1, v, a);
+                    return new Color(rising, lowest, v, a);
                 // Sector 5, and any hue that lands at 6 or beyond, is handled here.
                 default:
-                    return new Color(v, var1, var2, a);
+                    return new Color(v, lowest, falling, a);
             }
         }
         
@@ -1193,9 +1189,9 @@ namespace ChopperStormV1_5
                 factor /= 10;
             }
 
-            float tempSpacing = spriteFont.MeasureString(StringDigits[0]).X;
+            float digitWidth = spriteFont.MeasureString(StringDigits[0]).X;
 
-            return new Vector2(numberOfDigits * tempSpacing, spriteFont.MeasureString(StringDigits[0]).Y);
+            return new Vector2(numberOfDigits * digitWidth, spriteFont.MeasureString(StringDigits[0]).Y);
         }
 
         #endregion

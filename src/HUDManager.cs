@@ -27,7 +27,10 @@ namespace ChopperStormV1_5
 
         //Aspect states
         public static float AspectRatio;
-        public static bool IsWideScreen;
+        /// <summary>
+        /// Set when the display adapter is not in widescreen mode.
+        /// </summary>
+        public static bool IsNarrowScreen;
 
         //Fuel Light
         static int FuelLightTimer = 60;
@@ -45,7 +48,7 @@ namespace ChopperStormV1_5
         {
             ThisGame = thisGame;
             AspectRatio = ThisGame.GraphicsDevice.DisplayMode.AspectRatio;
-            IsWideScreen = !(ThisGame.GraphicsDevice.Adapter.IsWideScreen);
+            IsNarrowScreen = !(ThisGame.GraphicsDevice.Adapter.IsWideScreen);
         }
 
         public static void Load(ContentManager content)
@@ -183,11 +186,11 @@ namespace ChopperStormV1_5
         private void DrawCarrierCard(SpriteBatch spriteBatch)
         {
             Vector2 position;
-            // An aspect ratio under 1.4 is treated as a narrow screen. Within that, IsWideScreen
+            // An aspect ratio under 1.4 is treated as a narrow screen. Within that, IsNarrowScreen
             // moves the element down 45 px. On a wide aspect the fixed position is used.
             if (AspectRatio < 1.4f)
             {
-                if (IsWideScreen)
+                if (IsNarrowScreen)
                     position = new Vector2(540, 585);
                 else
                     position = new Vector2(540, 630);
@@ -315,10 +318,10 @@ namespace ChopperStormV1_5
             Vector2 creditSize = FontManager.HUDFont.MeasureString(creditString);
             Vector2 position;
             // Same layout rule as the cards: the banner drops from y 10 to 55 only when the aspect
-            // is below 1.4 and IsWideScreen is set.
+            // is below 1.4 and IsNarrowScreen is set.
             if (AspectRatio < 1.4f)
             {
-                if (IsWideScreen)
+                if (IsNarrowScreen)
                     position = new Vector2(640 - 0.5f * creditSize.X, 55);
                 else
                     position = new Vector2(640 - 0.5f * creditSize.X, 10);
@@ -351,7 +354,7 @@ namespace ChopperStormV1_5
                 // compared with 30 and 1250 on wide screens.
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 65);
                     else
                         position = new Vector2(106, 20);
@@ -447,7 +450,7 @@ namespace ChopperStormV1_5
                     // is drawn at zero ammo.
                     if (player0.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player0.SpecialWeaponAmmo.ToString();
+                        string ammoText = player0.SpecialWeaponAmmo.ToString();
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player0.SpecialIsRockets)
@@ -455,9 +458,9 @@ namespace ChopperStormV1_5
                         else if (player0.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y + 92), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y + 90), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 90), sourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 92), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 90), Color.White);
                     }
                 }
                 else
@@ -472,7 +475,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 65);
                     else
                         position = new Vector2(1174, 20);
@@ -484,9 +487,9 @@ namespace ChopperStormV1_5
                 PlayerVS player1 = GameObjectManager.vsPlayers[1];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(1), new Rectangle((int)position.X - 32, (int)position.Y - 4, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - textSize.X, position.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - textSize.X, position.Y), Color.White);
 
                 if (VsStage.Lives[1] > 0 || player1.Armor > 0)
                 {
@@ -558,8 +561,8 @@ namespace ChopperStormV1_5
 
                     if (player1.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player1.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player1.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player1.SpecialIsRockets)
@@ -567,17 +570,17 @@ namespace ChopperStormV1_5
                         else if (player1.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 90), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y + 92), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y + 90), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 90), sourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 92), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 90), Color.White);
                     }
                 }
                 else
                 {
                     // The name's measurement is reused here to right-align DEFEATED against the
                     // anchor.
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-weaponSymbolSize.X, 35), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-textSize.X, 35), Color.Red);
                 }
             }
         }
@@ -589,7 +592,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 655);
                     else
                         position = new Vector2(106, 700);
@@ -601,9 +604,9 @@ namespace ChopperStormV1_5
                 PlayerVS player2 = GameObjectManager.vsPlayers[2];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(2), new Rectangle((int)position.X, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - textSize.Y), Color.White);
 
                 if (VsStage.Lives[2] > 0 || player2.Armor > 0)
                 {
@@ -675,8 +678,8 @@ namespace ChopperStormV1_5
 
                     if (player2.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player2.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player2.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player2.SpecialIsRockets)
@@ -684,17 +687,17 @@ namespace ChopperStormV1_5
                         else if (player2.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 35, position.Y - 90 - weaponSymbolSize.Y), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y - 92 - weaponSymbolSize.Y), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 122), sourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 35, position.Y - 90 - textSize.Y), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 92 - textSize.Y), Color.White);
                     }
                 }
                 else
                 {
                     // DEFEATED is lifted by its own height so that it sits above the bottom
                     // anchor.
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(0, -35 - weaponSymbolSize.Y), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(0, -35 - textSize.Y), Color.Red);
                 }
             }
         }
@@ -706,7 +709,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 655);
                     else
                         position = new Vector2(1174, 700);
@@ -718,9 +721,9 @@ namespace ChopperStormV1_5
                 PlayerVS player3 = GameObjectManager.vsPlayers[3];
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(3), new Rectangle((int)position.X - 32, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - textSize.X, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - textSize.X, position.Y - textSize.Y), Color.White);
 
                 if (VsStage.Lives[3] > 0 || player3.Armor > 0)
                 {
@@ -792,8 +795,8 @@ namespace ChopperStormV1_5
 
                     if (player3.SpecialWeaponAmmo > 0)
                     {
-                        string weaponName = player3.SpecialWeaponAmmo.ToString();
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
+                        string ammoText = player3.SpecialWeaponAmmo.ToString();
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
                         Rectangle sourceRectangle = new Rectangle();
 
                         if (!player3.SpecialIsRockets)
@@ -801,15 +804,15 @@ namespace ChopperStormV1_5
                         else if (player3.SpecialIsRockets)
                             sourceRectangle = PlayerWeapon.GetSymbolSourceRectangle(PlayerWeapon.WeaponType.Rockets3);
 
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 122), new Rectangle?(sourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y - 90 - weaponSymbolSize.Y), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y - 92 - weaponSymbolSize.Y), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 122), sourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 90 - textSize.Y), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 92 - textSize.Y), Color.White);
                     }
                 }
                 else
                 {
-                    weaponSymbolSize = FontManager.HUDFont.MeasureString("DEFEATED");
-                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-weaponSymbolSize.X, -35 - weaponSymbolSize.Y), Color.Red);
+                    textSize = FontManager.HUDFont.MeasureString("DEFEATED");
+                    spriteBatch.DrawString(FontManager.HUDFont, "DEFEATED", position + new Vector2(-textSize.X, -35 - textSize.Y), Color.Red);
                 }
             }
         }
@@ -826,7 +829,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 65);
                     else
                         position = new Vector2(106, 20);
@@ -904,16 +907,16 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         // A nuke shows N/A instead of its ammo everywhere except map stages and
                         // StageBases stages.
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
+                            ammoText = "N/A";
                         // Weapon slots stack 32 px apart below the bars, with each ammo count
                         // drawn 37 px to the right of its symbol.
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y + 72 + 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y + 70 + 32 * i), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y + 70 + 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y + 72 + 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y + 70 + 32 * i), Color.White);
                     }
                 }
 
@@ -958,7 +961,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 65);
                     else
                         position = new Vector2(1174, 20);
@@ -969,9 +972,9 @@ namespace ChopperStormV1_5
                 // Right-hand cards use position as their right edge. The picture, name, bars and
                 // weapon rows are all offset leftward by their own measured widths.
                 spriteBatch.Draw(InputManager.GetPlayerPicture(1), new Rectangle((int)position.X - 32, (int)position.Y - 4, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(1));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 40 - textSize.X, position.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(1), new Vector2(position.X - 42 - textSize.X, position.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1039,13 +1042,13 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y + 72 + 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y + 70 + 32 * i), Color.White);
+                            ammoText = "N/A";
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y + 70 + 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y + 72 + 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y + 70 + 32 * i), Color.White);
                     }
                 }
 
@@ -1083,7 +1086,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(106, 655);
                     else
                         position = new Vector2(106, 700);
@@ -1094,9 +1097,9 @@ namespace ChopperStormV1_5
                 // Bottom cards use position as their bottom edge and build upward. The picture is
                 // raised 28 px and the name is raised by its own measured height.
                 spriteBatch.Draw(InputManager.GetPlayerPicture(2), new Rectangle((int)position.X, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(2));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 42, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(2), new Vector2(position.X + 40, position.Y - textSize.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1162,14 +1165,14 @@ namespace ChopperStormV1_5
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
+                            ammoText = "N/A";
                         // Weapon rows on bottom cards stack upward from 102 px above the anchor,
                         // going 32 px higher per slot.
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 39, position.Y - 100 - 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X + 37, position.Y - 102 - 32 * i), Color.White);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X, position.Y - 102 - 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 39, position.Y - 100 - 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X + 37, position.Y - 102 - 32 * i), Color.White);
                     }
                 }
 
@@ -1206,7 +1209,7 @@ namespace ChopperStormV1_5
                 Vector2 position;
                 if (AspectRatio < 1.4f)
                 {
-                    if (IsWideScreen)
+                    if (IsNarrowScreen)
                         position = new Vector2(1174, 655);
                     else
                         position = new Vector2(1174, 700);
@@ -1215,9 +1218,9 @@ namespace ChopperStormV1_5
                     position = new Vector2(1250, 700);
 
                 spriteBatch.Draw(InputManager.GetPlayerPicture(3), new Rectangle((int)position.X - 32, (int)position.Y - 28, 32, 32), Color.White);
-                Vector2 weaponSymbolSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y + 2), Color.Black);
-                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - weaponSymbolSize.X, position.Y - weaponSymbolSize.Y), Color.White);
+                Vector2 textSize = FontManager.HUDFont.MeasureString(InputManager.GetPlayerName(3));
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 40 - textSize.X, position.Y - textSize.Y + 2), Color.Black);
+                spriteBatch.DrawString(FontManager.HUDFont, InputManager.GetPlayerName(3), new Vector2(position.X - 42 - textSize.X, position.Y - textSize.Y), Color.White);
 
                 int armorWidth = (int)(0.1f * player.ArmorMax);
                 int fuelWidth = (int)(0.1f * player.FuelMax);
@@ -1253,8 +1256,8 @@ namespace ChopperStormV1_5
                 }
                 else
                 {
-                    lightColor = Color.DarkGreen;
-                    darkColor = Color.Lime;
+                    darkColor = Color.DarkGreen;
+                    lightColor = Color.Lime;
                 }
 
                 DrawStatusBar(
@@ -1268,7 +1271,7 @@ namespace ChopperStormV1_5
                     fuelWidth,
                     15,
                     StatusBarSprite,
-                    darkColor,
+                    lightColor,
                     Game1.WhitePixel,
                     Color.Black,
                     1,
@@ -1276,20 +1279,20 @@ namespace ChopperStormV1_5
                     Color.White,
                     0,
                     StatusBarSprite,
-                    lightColor,
+                    darkColor,
                     true);
 
                 for (int i = 0; i < 3; i++)
                 {
                     if (player.Weapons[i] != null)
                     {
-                        string weaponName = player.Weapons[i].Ammo.ToString();
+                        string ammoText = player.Weapons[i].Ammo.ToString();
                         if (player.Weapons[i].weaponType == PlayerWeapon.WeaponType.Nuke && !(Game1.CurrentStage is MapStage || Game1.CurrentStage is StageBases))
-                            weaponName = "N/A";
-                        weaponSymbolSize = FontManager.HUDFont.MeasureString(weaponName);
-                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 102 - 32 * i), new Rectangle?(player.Weapons[i].SymbolSourceRectangle), Color.White);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 37 - weaponSymbolSize.X, position.Y - 100 - 32 * i), Color.Black);
-                        spriteBatch.DrawString(FontManager.HUDFont, weaponName, new Vector2(position.X - 39 - weaponSymbolSize.X, position.Y - 102 - 32 * i), Color.White);
+                            ammoText = "N/A";
+                        textSize = FontManager.HUDFont.MeasureString(ammoText);
+                        spriteBatch.Draw(GameObjectManager.PlayerSpriteSheet, new Vector2(position.X - 32, position.Y - 102 - 32 * i), player.Weapons[i].SymbolSourceRectangle, Color.White);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 37 - textSize.X, position.Y - 100 - 32 * i), Color.Black);
+                        spriteBatch.DrawString(FontManager.HUDFont, ammoText, new Vector2(position.X - 39 - textSize.X, position.Y - 102 - 32 * i), Color.White);
                     }
                 }
 
@@ -1329,7 +1332,7 @@ namespace ChopperStormV1_5
             // maxValue must be nonzero. The percentage is not clamped, so it should be kept
             // between 0 and 1 by the callers. Every width below is the inner width (w minus both
             // borders) times this percentage, truncated to int.
-            float percentage = (float)value / (float)maxValue;
+            float percentage = value / maxValue;
 
             if (borderThickness > 0)
             {
@@ -1362,32 +1365,32 @@ namespace ChopperStormV1_5
                     {
                         //Background bar
                         if (backgroundFlipped)
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
                         else
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage), y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Rectangle(x + borderThickness, y + borderThickness, (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
+                        spriteBatch.Draw(tex, new Rectangle(x + borderThickness, y + borderThickness, (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
 
                         // The marker is skipped when the bar is empty or full, so it never sits on
                         // the border.
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
-                            spriteBatch.Draw(barTex, new Rectangle(x + borderThickness + (int)((float)(w - 2 * borderThickness) * percentage - (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
+                            spriteBatch.Draw(barTex, new Rectangle(x + borderThickness + (int)((w - 2 * borderThickness) * percentage - (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
                     }
                     break;
                 case 2:
                     {
                         //Background bar
                         if (backgroundFlipped)
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), null, backC, 0f, Vector2.Zero, SpriteEffects.FlipVertically, 0f);
                         else
-                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
+                            spriteBatch.Draw(backTex, new Rectangle(x + borderThickness, y + borderThickness, w - 2 * borderThickness - (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), backC);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Rectangle(x + w - borderThickness - (int)((float)(w - 2 * borderThickness) * percentage), y + borderThickness, (int)((float)(w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
+                        spriteBatch.Draw(tex, new Rectangle(x + w - borderThickness - (int)((w - 2 * borderThickness) * percentage), y + borderThickness, (int)((w - 2 * borderThickness) * percentage), h - 2 * borderThickness), c);
 
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
-                            spriteBatch.Draw(barTex, new Rectangle(x + w - borderThickness - (int)((float)(w - 2 * borderThickness) * percentage + (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
+                            spriteBatch.Draw(barTex, new Rectangle(x + w - borderThickness - (int)((w - 2 * borderThickness) * percentage + (barThickness / 2)), y + borderThickness, barThickness, h - 2 * borderThickness), barC);
                     }
                     break;
                 case 3:
@@ -1403,10 +1406,10 @@ namespace ChopperStormV1_5
                         // 4.71238899 radians is 3π/2, a 270° turn, so the texture's width lies
                         // along the bar's height. The scale divides by the texture size so the
                         // drawn result matches the unfilled height and the inner width.
-                        spriteBatch.Draw(backTex, new Vector2(x + borderThickness, y + borderThickness + (float)(h - 2 * borderThickness) * (1 - percentage)), null, backC, 4.71238899f, Vector2.Zero, new Vector2((float)(h - 2 * borderThickness) * (1 - percentage) / (float)backTex.Width, (float)(w - 2 * borderThickness) / (float)backTex.Height), backEffect, 0f);
+                        spriteBatch.Draw(backTex, new Vector2(x + borderThickness, y + borderThickness + (h - 2 * borderThickness) * (1 - percentage)), null, backC, 4.71238899f, Vector2.Zero, new Vector2((h - 2 * borderThickness) * (1 - percentage) / backTex.Width, (float)(w - 2 * borderThickness) / backTex.Height), backEffect, 0f);
 
                         //Occupied bar
-                        spriteBatch.Draw(tex, new Vector2(x + borderThickness, y + borderThickness + h - 2 * borderThickness), null, c, 4.71238899f, Vector2.Zero, new Vector2((float)(h - 2 * borderThickness) * percentage / (float)tex.Width, (float)(w - 2 * borderThickness) / (float)tex.Height), SpriteEffects.None, 0f);
+                        spriteBatch.Draw(tex, new Vector2(x + borderThickness, y + borderThickness + h - 2 * borderThickness), null, c, 4.71238899f, Vector2.Zero, new Vector2((h - 2 * borderThickness) * percentage / tex.Width, (float)(w - 2 * borderThickness) / tex.Height), SpriteEffects.None, 0f);
 
                         if (barThickness > 0 && percentage > 0 && percentage < 1)
                             spriteBatch.Draw(barTex, new Rectangle(x + borderThickness, y + borderThickness + (int)((h - 2 * borderThickness) * (1 - percentage) - (barThickness / 2)), w - 2 * borderThickness, barThickness), barC);
