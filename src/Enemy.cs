@@ -348,14 +348,14 @@ namespace ChopperStormV1_5
         public override void Draw(SpriteBatch spriteBatch)
         {
             float distance = Game1.GetDistance(Position, Camera.Position);
-            bool wideArcadeView;
+            bool narrowView;
             if (HUDManager.AspectRatio < 1.4f && HUDManager.IsNarrowScreen)
-                wideArcadeView = true;
+                narrowView = true;
             else
-                wideArcadeView = false;
-            // Off-screen enemies within 1280 get an edge arrow. Wide views use a deeper margin
+                narrowView = false;
+            // Off-screen enemies within 1280 get an edge arrow. Narrow views use a deeper margin
             // because the visible area differs.
-            if ((!wideArcadeView && OutsideView(-50)) || (wideArcadeView && OutsideView(-105)))
+            if ((!narrowView && OutsideView(-50)) || (narrowView && OutsideView(-105)))
             {
                 if (distance < 1280)
                 {

@@ -237,7 +237,7 @@ namespace ChopperStormV1_5
             Vector2 statementSize = FontManager.HUDFont.MeasureString(statement);
             Vector2 statementLocation;
 
-            // Below an aspect ratio of 1.4 with a widescreen flag, the label sits higher, at 665
+            // Below an aspect ratio of 1.4 with the narrow-screen flag, the label sits higher, at 665
             // instead of 710, clear of other HUD items.
             if (HUDManager.AspectRatio < 1.4f)
             {
