@@ -199,8 +199,8 @@ namespace ChopperStormV1_5
                 // Grassland scenery has no shadow; others draw a dark copy offset down-left by
                 // ShadowHeight, half a depth step behind the item.
                 if (environment != Environment.Grassland)
-                    spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position + new Vector2(-backgroundElements[i].ShadowHeight, backgroundElements[i].ShadowHeight), new Rectangle?(backgroundElements[i].SourceRectangle), Game1.ColorShadow, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, (backgroundElements[i].LayerDepth + 0.5f / backgroundElements.Length));
-                spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position, new Rectangle?(backgroundElements[i].SourceRectangle), Color.White, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, backgroundElements[i].LayerDepth);
+                    spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position + new Vector2(-backgroundElements[i].ShadowHeight, backgroundElements[i].ShadowHeight), backgroundElements[i].SourceRectangle, Game1.ColorShadow, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, (backgroundElements[i].LayerDepth + 0.5f / backgroundElements.Length));
+                spriteBatch.Draw(backgroundElementTexture, backgroundElements[i].Position, backgroundElements[i].SourceRectangle, Color.White, backgroundElements[i].Angle, Vector2.Zero, backgroundElements[i].Scale, backgroundElements[i].SpriteEffect, backgroundElements[i].LayerDepth);
             }
         }
         public enum Environment
