@@ -316,11 +316,11 @@ namespace ChopperStormV1_5
             spriteBatch.Draw(Game1.WhitePixel, new Rectangle((int)position.X - 10, 720 - height, (int)(size.X + 20.0f), height), new Color(0, 0, 0, 64));
 
             // At the maximum multiplier, a red copy drawn first and a white copy drawn offset by
-            // Game1.Vector2_1 give a coloured shadow.
+            // Vector2.One give a coloured shadow.
             if (ScoreMultiplier == 5)
             {
                 spriteBatch.DrawString(FontManager.HUDFont, text, position, Color.Red);
-                spriteBatch.DrawString(FontManager.HUDFont, text, position + Game1.Vector2_1, Color.White);
+                spriteBatch.DrawString(FontManager.HUDFont, text, position + Vector2.One, Color.White);
             }
             else
                 spriteBatch.DrawString(FontManager.HUDFont, text, position, Color.White);

@@ -87,7 +87,7 @@ namespace ChopperStormV1_5
                                 Game1.AngleToVector(9, Game1.VectorToAngle(MapObjectManager.mapCarrier.Position - ParticlePosition)),
                                 Vector2.Zero,
                                 0f,
-                                Game1.Vector2_1,
+                                Vector2.One,
                                 Vector2.Zero);
 
                             else
@@ -101,7 +101,7 @@ namespace ChopperStormV1_5
                                 Game1.AngleToVector(9, Game1.VectorToAngle(MapObjectManager.mapCarrier.Position - ParticlePosition)),
                                 Vector2.Zero,
                                 0f,
-                                Game1.Vector2_1,
+                                Vector2.One,
                                 Vector2.Zero);
                         }
 

@@ -52,7 +52,7 @@ namespace ChopperStormV1_5
             base.Update();
             // Exhaust glow 13 pixels behind the nose along the heading, drawn just behind the
             // missile.
-            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, 1, new Color(16, 16, 16, 0), Position + Game1.RelativePosition(new Vector2(-13, 0), Angle), LayerDepth + 0.1f, Vector2.Zero, Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+            ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient125, 1, new Color(16, 16, 16, 0), Position + Game1.RelativePosition(new Vector2(-13, 0), Angle), LayerDepth + 0.1f, Vector2.Zero, Vector2.Zero, 0, Vector2.One, Vector2.Zero);
             // Smoke drifts backward from the heading at 0.5 to 1 per update and lives about half a
             // second, growing slowly.
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeSmall, Game1.random.Next(29, 32), Color.White, Game1.ColorClear, Position, LayerDepth + 0.001f, Game1.AngleToVector(Game1.RandomBetween(0.5f, 1), Angle + MathHelper.Pi), Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), MathHelper.ToRadians(Game1.RandomBetween(-1, 1)), 0, 0, new Vector2(Game1.RandomBetween(0.16f, 0.185f)), new Vector2(0.005f));

@@ -30,7 +30,7 @@ namespace ChopperStormV1_5
         {
             base.Update();
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.Gradient61, 1, new Color(16, 16, 16, 0),
-                Position + Game1.RelativePosition(new Vector2(-10, 0), Angle), LayerDepth + 0.1f, Vector2.Zero, Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+                Position + Game1.RelativePosition(new Vector2(-10, 0), Angle), LayerDepth + 0.1f, Vector2.Zero, Vector2.Zero, 0, Vector2.One, Vector2.Zero);
             ParticleManager.InitializeParticle(ParticleManager.particleShapes.SmokeSmall, Game1.random.Next(15, 24), Color.Gray, Game1.ColorClear,
                 Position, LayerDepth + 0.001f, 0.5f * Velocity + Game1.AngleToVector(Game1.RandomBetween(1, 2), Angle),
                 Vector2.Zero, 0, Game1.RandomBetween(0, MathHelper.TwoPi), MathHelper.ToRadians(Game1.RandomBetween(-1, 1)), 0, 0, new Vector2(Game1.RandomBetween(0.14f, 0.16f)), new Vector2(0.005f));

@@ -54,8 +54,8 @@ namespace ChopperStormV1_5
             if (frameRate > 9999)
                 frameRate = 9999;
 
-            // Black copy one Vector2_1 offset away, drawn first as a shadow under the white.
-            Game1.DrawInteger(spriteBatch, spriteFont, frameRate, Position + Game1.Vector2_1, Game1.FontAlignment.Center, Color.Black);
+            // Black copy one pixel right and down, drawn first as a shadow under the white.
+            Game1.DrawInteger(spriteBatch, spriteFont, frameRate, Position + Vector2.One, Game1.FontAlignment.Center, Color.Black);
             Game1.DrawInteger(spriteBatch, spriteFont, frameRate, Position, Game1.FontAlignment.Center, Color.White);
         }
     }

@@ -64,8 +64,6 @@ namespace ChopperStormV1_5
         public static GameState gameState = GameState.Menus;
         public static Stage CurrentStage;
 
-        public static Vector2 Vector2_1 = new Vector2(1f);
-
         public Game1()
         {
             graphics = new GraphicsDeviceManager(this);

@@ -333,11 +333,11 @@ namespace ChopperStormV1_5
             // and extends 10 px past each side, so it grows with the 45 px drop.
             spriteBatch.Draw(Game1.WhitePixel, new Rectangle((int)position.X - 10, 0, (int)creditSize.X + 20, (int)creditSize.Y + (int)position.Y + 5), new Color(0, 0, 0, 64));
             // On a record run, the text is drawn in red and then in white offset by
-            // Game1.Vector2_1, leaving a red outline.
+            // Vector2.One, leaving a red outline.
             if (addShadow)
             {
                 spriteBatch.DrawString(FontManager.HUDFont, creditString, position, Color.Red);
-                spriteBatch.DrawString(FontManager.HUDFont, creditString, position + Game1.Vector2_1, Color.White);
+                spriteBatch.DrawString(FontManager.HUDFont, creditString, position + Vector2.One, Color.White);
             }
             else
                 spriteBatch.DrawString(FontManager.HUDFont, creditString, position, Color.White);

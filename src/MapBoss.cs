@@ -111,10 +111,10 @@ namespace ChopperStormV1_5
                     if (BackgroundManager.environment == BackgroundManager.Environment.Arctic)
                         ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, 20, new Color(255, 128, 0, 255),
                                                            new Color(255, 128, 0, 255), Game1.ColorClear, .75f, MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)),
-                                                           Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+                                                           Vector2.Zero, 0, Vector2.One, Vector2.Zero);
                     else ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, 20, new Color(255, 192, 128, 64),
                                                             new Color(255, 192, 128, 64), Game1.ColorClear, .75f, MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)),
-                                    Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+                                    Vector2.Zero, 0, Vector2.One, Vector2.Zero);
                 }
             }
             else if (MapObjectManager.mapPlayers.Active && Game1.GetDistance(Position, MapObjectManager.mapPlayers.Position) < 300)

@@ -128,10 +128,10 @@ namespace ChopperStormV1_5
                     Vector2 position = Position + new Vector2(Game1.RandomBetween(-20, 20), Game1.RandomBetween(-20, 20));
                     if (BackgroundManager.environment == BackgroundManager.Environment.Arctic)
                         ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, 20, new Color(255, 128, 0), new Color(255, 128, 0), Game1.ColorClear, .75f,
-                                                   MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)), Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+                                                   MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)), Vector2.Zero, 0, Vector2.One, Vector2.Zero);
                     else
                         ParticleManager.InitializeParticle(ParticleManager.particleShapes.LineThin, 20, new Color(255, 192, 128, 64), new Color(255, 192, 128, 64), Game1.ColorClear, .75f,
-                                                   MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)), Vector2.Zero, 0, Game1.Vector2_1, Vector2.Zero);
+                                                   MapObjectManager.mapCarrier.Position, 0, Game1.AngleToVector(9, Game1.VectorToAngle(position - MapObjectManager.mapCarrier.Position)), Vector2.Zero, 0, Vector2.One, Vector2.Zero);
                 }
             }
             //Else if a player is in range, tick towards them (for bombing)

@@ -225,7 +225,7 @@ namespace ChopperStormV1_5
             {
                 mapBases[j].Level = level;
                 mapBases[j].Initialize(Vector2.Zero);
-                mapBases[j].Scale = Game1.Vector2_1;
+                mapBases[j].Scale = Vector2.One;
 
                 bool badPosition;
 

@@ -39,7 +39,7 @@ namespace ChopperStormV1_5
             for (int i = 0; i < BaseCount; i++)
             {
                 bases[i] = new EnemyBase();
-                bases[i].Scale = Game1.Vector2_1;
+                bases[i].Scale = Vector2.One;
 
                 tries = 0;
                 do
