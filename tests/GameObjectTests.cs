@@ -114,6 +114,7 @@ namespace ChopperStorm.Tests
                 other.Initialize(new Vector2(500, 500));
                 other.Deactivate();
                 heli.Initialize(new Vector2(505, 500));
+                heli.Velocity = Vector2.Zero; // an arcade stage left current gives it a launch speed
                 heli.Update();
                 float besideWreck = Vector2.Distance(heli.Position, new Vector2(505, 500));
                 other.Initialize(new Vector2(500, 500));
