@@ -933,7 +933,7 @@ namespace ChopperStormV1_5
                     // Life and bomb pips start 13 px past the longer of the two bars, and never
                     // closer than 95 px, so they clear the bars whatever the helicopter. For
                     // example, bars of 120 and 80 px give an offset of 133.
-                    int xPad = 13 + (int)MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
+                    int xPad = 13 + MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
 
                     for (int i = 0; i < ArcadeStage.Lives[0]; i++)
                     {
@@ -1062,7 +1062,7 @@ namespace ChopperStormV1_5
                 {
                     // On right-anchored cards the pips run leftward from the anchor. The extra 20
                     // px of padding allows for the 20 px pip being drawn from its left corner.
-                    int xPad = 33 + (int)MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
+                    int xPad = 33 + MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
 
                     for (int i = 0; i < ArcadeStage.Lives[1]; i++)
                     {
@@ -1184,7 +1184,7 @@ namespace ChopperStormV1_5
 
                 if (Game1.CurrentStage is ArcadeStage)
                 {
-                    int xPad = 13 + (int)MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
+                    int xPad = 13 + MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
                     for (int i = 0; i < ArcadeStage.Lives[2]; i++)
                     {
                         // On bottom cards, lives sit level with the armour bar at −50 and bombs
@@ -1304,7 +1304,7 @@ namespace ChopperStormV1_5
 
                 if (Game1.CurrentStage is ArcadeStage)
                 {
-                    int xPad = 33 + (int)MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
+                    int xPad = 33 + MathHelper.Max(MathHelper.Max(armorWidth, fuelWidth), 95);
                     for (int i = 0; i < ArcadeStage.Lives[3]; i++)
                     {
                         spriteBatch.Draw(Game1.WhitePixel, new Rectangle((int)(position.X - xPad - 1 - 26 * i), (int)(position.Y - 49), 20, 10), Color.Black);
