@@ -238,7 +238,7 @@ namespace ChopperStormV1_5
                 // Shows up to seven rows, three above and four below the selection, with the
                 // selected row always drawn fourth. Example: selection 10 draws rows 7 to 13, and
                 // row i lands at 200 + 50 * (i - 10 + 3).
-                for (int i = (int)MathHelper.Clamp(SelectedWeaponIndex - 3, 0, PlayerWeaponManager.WeaponCountMax - 1); i < SelectedWeaponIndex + 4; i++)
+                for (int i = MathHelper.Clamp(SelectedWeaponIndex - 3, 0, PlayerWeaponManager.WeaponCountMax - 1); i < SelectedWeaponIndex + 4; i++)
                     DrawWeaponCard(spriteBatch, f, Position + new Vector2(0, 200 + 50 * (i - SelectedWeaponIndex + 3)), i, i == SelectedWeaponIndex);
             }
         }

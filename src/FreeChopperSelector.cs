@@ -48,7 +48,7 @@ namespace ChopperStormV1_5
             base.Select1();
 
             //Cull last squad
-            PlayerHelicopterManager.playerHelicopters.RemoveRange(0, (int)MathHelper.Min(4, PlayerHelicopterManager.playerHelicopters.Count));
+            PlayerHelicopterManager.playerHelicopters.RemoveRange(0, MathHelper.Min(4, PlayerHelicopterManager.playerHelicopters.Count));
             //Add new squad
             for (int i = 0; i < 4; i++)
             {

@@ -186,7 +186,7 @@ namespace ChopperStormV1_5
                 // Here the index lies between 2 and HelicopterTypeCount - 3, so the clamp never
                 // changes the start and i - SelectedHelicopterIndex + 1 places the cards in slots
                 // 0, 1 and 2.
-                for (int i = (int)MathHelper.Clamp(SelectedHelicopterIndex - 1, 0, PlayerHelicopter.HelicopterTypeCount - 1); i < SelectedHelicopterIndex + 2; i++)
+                for (int i = MathHelper.Clamp(SelectedHelicopterIndex - 1, 0, PlayerHelicopter.HelicopterTypeCount - 1); i < SelectedHelicopterIndex + 2; i++)
                     DrawHelicopterCard(spriteBatch, font, Position + new Vector2(160, 150 * (i - SelectedHelicopterIndex + 1)), i, i == SelectedHelicopterIndex);
             }
         }

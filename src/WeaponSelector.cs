@@ -206,7 +206,7 @@ namespace ChopperStormV1_5
 
                 // In this branch the index is between 6 and WeaponCountMax - 7, so first is never
                 // below 1. The clamp only guards the range.
-                var first = (int) MathHelper.Clamp(SelectedWeaponIndex - 5, 0, PlayerWeaponManager.WeaponCountMax - 1);
+                var first = MathHelper.Clamp(SelectedWeaponIndex - 5, 0, PlayerWeaponManager.WeaponCountMax - 1);
 
                 // Row offset i - SelectedWeaponIndex + 5 places the selected card on row 5.
                 for (var i = first; i < SelectedWeaponIndex + 6; i++)

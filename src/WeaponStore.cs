@@ -179,7 +179,7 @@ namespace ChopperStormV1_5
             {
                 DrawArrow(spriteBatch, true);
                 DrawArrow(spriteBatch, false);
-                for (int i = (int)MathHelper.Clamp(SelectedWeaponIndex - 5, 0, PlayerWeapon.WeaponTypeCount - 1); i < SelectedWeaponIndex + 6; i++)
+                for (int i = MathHelper.Clamp(SelectedWeaponIndex - 5, 0, PlayerWeapon.WeaponTypeCount - 1); i < SelectedWeaponIndex + 6; i++)
                     DrawWeaponCard(spriteBatch, font, Position + new Vector2(0, 50 * (i - SelectedWeaponIndex + 5)), i, i == SelectedWeaponIndex);
             }
         }
